@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+/// <summary>
+/// ダイアログタイプ
+/// </summary>
+public enum DialogType
+{
+    OKDialog,
+    YesNoDialog
+}

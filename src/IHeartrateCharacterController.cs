@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public interface IHeartrateCharacterController
+{
+    void HeartrateAction();
+}

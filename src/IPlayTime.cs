@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IPlayTime
+{
+    float Get_DeltaTime();
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+public interface IPushButton
+{
+    /// <summary>
+    /// ボタンが押されたとき
+    /// </summary>
+    void Push();
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using Photon.Pun;
+
+/// <summary>
+/// This behaviour has no logic; its lifecycle methods are empty.
+/// </summary>
+public class PhotonVoiceChat : MonoBehaviourPunCallbacks
+{
+
+    // Start is called before the first frame update
+    private void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    private void Update()
+    {
+
+    }
+}

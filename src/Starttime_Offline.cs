@@ -1,0 +1,23 @@
+using System;
+
+/// <summary>
+/// Holds one process-wide start time for offline play.
+/// </summary>
+public class Starttime_Offline {
+    static DateTime startTime;
+
+    public static void SetStartTimeStamp() {
+        startTime = System.DateTime.Now;
+    }
+
+    public static bool Get_IsSetStarttime() {
+        // DateTime is a value type, so this comparison is always true, even before
+        // SetStartTimeStamp is called.
+        return startTime != null;
+    }
+
+    public static DateTime Get_StartTimeStamp() {
+        return startTime;
+    }
+
+}

@@ -1,0 +1,41 @@
+using ExitGames.Client.Photon;
+using Photon.Realtime;
+using UnityEngine;
+
+/// <summary>
+/// Step count read from the room property; Up and Down change it through Photon.
+/// </summary>
+public class StepNumber_ToGoal_Online : BaseStepNumber_ToGoal
+{
+    protected override void Setup_StepNumber()
+    {
+        this.StepNumber = new StepNumber(RoomPropaty_StepsToGoal.Default_StepCount);
+        stepDisplay.DisplayUpdate(stepNumber.Value.ToString());
+    }
+
+    public override void Up()
+    {
+        RoomPropaty_StepsToGoal.Add_StepCount();
+    }
+
+    public override void Down()
+    {
+        RoomPropaty_StepsToGoal.Deduct_StepCount();
+    }
+
+    public override void OnRoomPropertiesUpdate(Hashtable propertiesThatChanged)
+    {
+        foreach (var key in propertiesThatChanged.Keys)
+        {
+            if ((string)key != RoomPropaty_StepsToGoal.PropatyKey)
+            {
+                continue;
+            }
+
+            Debug.Log("プロパティ更新");
+            // Each client rebuilds its count from the broadcast value, so all displays match.
+            this.StepNumber = new StepNumber((int)propertiesThatChanged[key]);
+            stepDisplay.DisplayUpdate(StepNumber.Value.ToString());
+        }
+    }
+}

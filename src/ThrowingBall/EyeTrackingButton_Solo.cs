@@ -1,0 +1,35 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace ThrowingBall
+{
+    /// <summary>
+    /// Single-player gaze button; Setup must run before the pointer enters it.
+    /// </summary>
+    public class EyeTrackingButton_Solo : MonoBehaviour,IPointerEnterHandler
+    {
+        [SerializeField]
+        private ParticleSystem effect_Prefab;
+
+        private Character_Solo this_PlayerController;
+
+        public void Setup()
+        {
+            // Takes whichever Character_Solo is found first; the scene is assumed to hold one.
+            this_PlayerController =FindObjectOfType<Character_Solo>();
+        }
+
+        public void OnPointerEnter(PointerEventData eventData)
+        {
+            PlayEffect();
+
+           this_PlayerController.ThrowingMethod();
+        }
+
+
+        public void PlayEffect()
+        {
+            effect_Prefab.Play();
+        }
+    }
+}
