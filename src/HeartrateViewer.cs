@@ -147,6 +147,7 @@ public class HeartrateViewer : MonoBehaviour
 
         //ファイルの作成
         this.writePath = Application.dataPath + "/../YOUR_RECORD/BPM_FOLDER/" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + NickName.Get_Value() + ".csv";
+        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(writePath));
 
         // ファイルを新規作成し、データを書き込む
         using (StreamWriter writer = new StreamWriter(writePath, true))

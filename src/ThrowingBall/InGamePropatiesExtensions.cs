@@ -14,7 +14,7 @@ namespace ThrowingBall
     {
         const string key = "InPlayGame";
 
-        public static bool Get_InPlayGame(RoomInfo roomInfo)
+        public static bool Get_InPlayGame(this RoomInfo roomInfo)
         {
             bool is_inPlayGame;
             // If the property is missing or not a bool, the result is false.

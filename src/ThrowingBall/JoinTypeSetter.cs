@@ -30,12 +30,16 @@ namespace ThrowingBall
         {
             this_JoinType = JoinType.Player;
             PhotonNetwork.LocalPlayer.Set_JoinPropaty(JoinType.Player);
+            FindObjectOfType<TitleUIController>().Set_JoinType(JoinType.Player);
+            FindObjectOfType<TitleUIController>().Update_RoomSelectButtons();
         }
 
         public void Set_WhatcerType()
         {
             this_JoinType = JoinType.Watcher;
             PhotonNetwork.LocalPlayer.Set_JoinPropaty(JoinType.Watcher);
+            FindObjectOfType<TitleUIController>().Set_JoinType(JoinType.Watcher);
+            FindObjectOfType<TitleUIController>().Update_RoomSelectButtons();
         }
     } 
 }

@@ -1,0 +1,28 @@
+namespace MouseMove
+{
+    public class SoloGame_MouseMoveInputManager : BaseMouseMoveInputManager
+    {
+        private Character_Solo this_PlayerController;
+
+        private bool is_SystemON = false;
+
+        /// <summary>
+        /// Called at GameStart, after the player's character has been spawned.
+        /// </summary>
+        public void Setup()
+        {
+            this_PlayerController = FindObjectOfType<Character_Solo>();
+
+            is_SystemON = true;
+
+            Reset_Distance();
+        }
+        protected override void MouseMoveAction()
+        {
+            // Movement is ignored until Setup runs.
+            if (!is_SystemON) return;
+
+            this_PlayerController.ThrowingMethod();
+        }
+    }
+}

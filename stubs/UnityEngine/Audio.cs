@@ -1,0 +1,94 @@
+// Stand-in for the Unity engine's audio: clips, sources and the mixer keep their state; no sound is made.
+// A one-shot or played clip counts as playing for the clip's length of game time.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        public float length { get; set; }
+        /// <summary>Reads the length of a PCM .wav file; other files give a clip of length 0.</summary>
+        internal static AudioClip FromFile(string path)
+        {
+            var clip = new AudioClip { name = Path.GetFileNameWithoutExtension(path) };
+            try
+            {
+                byte[] d = File.ReadAllBytes(path);
+                if (d.Length > 44 && d[0] == 'R' && d[8] == 'W')
+                {
+                    int byteRate = BitConverter.ToInt32(d, 28);
+                    clip.length = byteRate > 0 ? (d.Length - 44) / (float)byteRate : 0;
+                }
+            }
+            catch (IOException) { }
+            return clip;
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        float playingUntil = -1;
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1;
+        public float pitch { get; set; } = 1;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
+        /// <summary>The last clip started on this source (shown by the host).</summary>
+        public AudioClip LastPlayed { get; private set; }
+
+        public bool isPlaying => loop && playingUntil >= 0 || Time.time < playingUntil;
+        public void Play()
+        {
+            if (clip == null) return;
+            LastPlayed = clip;
+            playingUntil = Time.time + clip.length / Math.Max(Math.Abs(pitch), 0.01f);
+        }
+        public void Stop() => playingUntil = -1;
+        public void Pause() => playingUntil = -1;
+        public void UnPause() => Play();
+        public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1);
+        public void PlayOneShot(AudioClip c, float volumeScale)
+        {
+            if (c == null) return;
+            LastPlayed = c;
+            playingUntil = Math.Max(playingUntil, Time.time + c.length);
+        }
+    }
+
+    public class AudioListener : Behaviour { }
+
+    /// <summary>The legacy loader, for a local file: the clip is read at once.</summary>
+    public class WWW : IDisposable
+    {
+        readonly string url;
+        public WWW(string url) { this.url = url; }
+        public bool isDone => true;
+        public string error => File.Exists(LocalPath) ? null : "Cannot connect to destination host";
+        string LocalPath => url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? url.Substring(7).TrimStart('/').Insert(0, "/") : url;
+        public AudioClip GetAudioClip(bool threeD, bool stream) => AudioClip.FromFile(LocalPath);
+        public AudioClip GetAudioClip() => GetAudioClip(false, false);
+        public void Dispose() { }
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixerGroup : Object { }
+
+    /// <summary>Keeps the exposed parameters' values.</summary>
+    public class AudioMixer : Object
+    {
+        readonly Dictionary<string, float> exposed = new Dictionary<string, float>();
+        public AudioMixer(params string[] exposedNames) { foreach (var n in exposedNames) exposed[n] = 0; }
+        public bool SetFloat(string name, float value)
+        {
+            if (!exposed.ContainsKey(name)) return false;
+            exposed[name] = value; return true;
+        }
+        public bool GetFloat(string name, out float value) => exposed.TryGetValue(name, out value);
+    }
+}
