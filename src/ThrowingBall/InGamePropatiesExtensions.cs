@@ -35,7 +35,7 @@ namespace ThrowingBall
         /// Sends the change through Photon; the room's cached value may not change until the server
         /// echoes it back.
         /// </summary>
-        public static void Set_InPlayGame(Room room, bool value)
+        public static void Set_InPlayGame(this Room room, bool value)
         {
             Hashtable customs = new Hashtable() { { key, value } };
             room.SetCustomProperties(customs);

@@ -51,10 +51,11 @@ namespace ThrowingBall
         /// </summary>
         public void ReadyOK()
         {
-            // A team of more than 3 has no slot for this player.
-            if (FindObjectOfType<TeamManager>().IsTeamMemberOver(PhotonNetwork.LocalPlayer.Get_Team()))
+            // No team, or a team of more than 3, has no slot for this player.
+            TeamType team = PhotonNetwork.LocalPlayer.Get_Team();
+            if (team == TeamType.Independent || FindObjectOfType<TeamManager>().IsTeamMemberOver(team))
             {
-                text_State.text = "チームの人数がいっぱいです";
+                text_State.text = "チームを選んでください";
                 return;
             }
             button_OK.interactable = false;
