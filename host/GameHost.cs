@@ -66,7 +66,10 @@ namespace Host
                 switch (w[0])
                 {
                     case "show": return Output() + string.Join("\n", Screen()) + "\n";
-                    case "click": Commands.Click(Find(rest)); Frames(2); break;
+                    case "click": // the button goes down in one frame, the click comes as it goes up
+                        var target = Find(rest);
+                        Input.Press(KeyCode.Mouse0); Frames(1);
+                        Commands.Click(target); Frames(2); break;
                     case "point": Commands.Point(Find(rest), true); Frames(1); break;
                     case "unpoint": Commands.Point(Find(rest), false); Frames(1); break;
                     case "key": Input.Press(Enum.Parse<KeyCode>(rest, true)); Frames(2); break;
@@ -126,21 +129,28 @@ namespace Host
         static readonly Dictionary<Type, MethodInfo> describers = new Dictionary<Type, MethodInfo>();
         static string Describe(Component c)
         {
-            if (c is AudioSource a) return a.isPlaying && a.LastPlayed != null ? "playing " + a.LastPlayed.name : null;
+            if (c is AudioSource a)
+                return a.isPlaying && a.LastPlayed != null ? "playing " + a.LastPlayed.name + (a.pitch != 1 ? " at pitch " + a.pitch.ToString(CultureInfo.InvariantCulture) : "") : null;
             var t = c.GetType();
             if (!describers.TryGetValue(t, out var m))
                 describers[t] = m = t.GetMethod("Describe", BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes);
             return m?.Invoke(c, null) as string;
         }
 
-        /// <summary>An object by name or path: the active one first.</summary>
+        /// <summary>An object by name or path: the active one first; NAME#N is the N-th active one of that name or path, in screen order.</summary>
         public static GameObject Find(string name)
         {
             if (string.IsNullOrEmpty(name)) throw new HostError("name an object");
-            var go = GameObject.Find(name);
+            int hash = name.LastIndexOf('#');
+            var go = hash > 0 && int.TryParse(name.Substring(hash + 1), out int n)
+                ? Engine.LiveRoots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+                    .Where(g => ("/" + PathOf(g)).EndsWith("/" + name.Substring(0, hash))).ElementAtOrDefault(n - 1)
+                : GameObject.Find(name);
             if (go == null) throw new HostError($"no active object named {name}");
             return go;
         }
+
+        static string PathOf(GameObject go) => go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
     }
 
     public class HostError : Exception

@@ -176,7 +176,7 @@ public class AudioSetting_Canvas : MonoBehaviour
                 audioProfile.volume_change(slider.value);
             }
 
-            if (audioProfile.mixer_volume > 0)
+            if (slider.value > 0)
             {
                 audioProfile.flag_change(false);
             }

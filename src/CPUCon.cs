@@ -15,7 +15,7 @@ public class CPUCon : MonoBehaviour
     TugOfWarUI tugofwar_UI;
 
     Animator animator;
-    StepPropaty stepPropaty;
+    StepNumber_ToGoal_Offline stepNumber_ToGoal;
     private float[] array_MaxRangeValue = new float[] { 5, 4, 3, 2, 1};
     private float[] array_MinRangeValue = new float[] { 4, 3, 2, 1, 0.2f};
     GameProgressionService progressionService;
@@ -45,7 +45,7 @@ public class CPUCon : MonoBehaviour
 
         animator = GetComponent<Animator>();
 
-        stepPropaty = FindObjectOfType<StepPropaty>();
+        stepNumber_ToGoal = FindObjectOfType<StepNumber_ToGoal_Offline>();
 
         maxrange = array_MaxRangeValue[Strength];
 
@@ -76,7 +76,9 @@ public class CPUCon : MonoBehaviour
 
                 SE.PlayOneShot(fail);
 
-                gameManager.GameEnd();
+                var raceEnd = FindObjectOfType<RaceGameEndService_Offline>();
+                raceEnd.GameEnd();
+                raceEnd.Set_WinnerPlayer(PlayerType.CPU);
             }
 
             if (progressionService.This_Progression == ProgressionType.InGame)
@@ -134,7 +136,7 @@ public class CPUCon : MonoBehaviour
     {
         var position = transform.position;
 
-        float nextX = this.transform.position.x + ((87 / this.stepPropaty.Get_StepCount()));
+        float nextX = this.transform.position.x + ((87f / this.stepNumber_ToGoal.StepNumber.Value));
 
         AnimationCurve anim = new AnimationCurve();
 

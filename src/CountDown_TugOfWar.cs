@@ -65,7 +65,7 @@ public class CountDown_TugOfWar : MonoBehaviour
             yield return null;
         }
 
-        while (!SE_Audiosouce.isPlaying)
+        while (SE_Audiosouce.isPlaying)
         {
             yield return null;
         }
@@ -73,6 +73,7 @@ public class CountDown_TugOfWar : MonoBehaviour
         // The push button only becomes usable once "Start" is shown.
         canvas.enabled = false;
         pushButton.interactable = true;
+        pushButton.GetComponent<MouseMove.TugofWar_MouseMoveInputManager>().SystemStart();
 
         // A network value other than these two records no start time.
         if (TitleUI.network == "Online")

@@ -518,8 +518,7 @@ public class GameStartUI : MonoBehaviourPunCallbacks
 
         if (teamManager.Get_JoinTeam(PhotonNetwork.LocalPlayer) == "A")
         {
-            // Team A loads its prefab from the "Character/" folder and faces the opposite way from
-            // B (Euler 90,0,0 against -90,180,0).
+            // Team A faces the opposite way from B (Euler 90,0,0 against -90,180,0).
             GameObject player = PhotonNetwork.Instantiate("Character/" + OptionUI.Object, new Vector3(AteamX_Coordinate[num], -0.5f, -10), Quaternion.Euler(90, 0, 0));
             player.GetComponent<CharacterCon>().PushButtonCon();
             // Scaled up ten times for the tug-of-war camera.
@@ -550,7 +549,7 @@ public class GameStartUI : MonoBehaviourPunCallbacks
             // Only team B writes TitleUI.team here.
             TitleUI.team = "B";
 
-            GameObject player = PhotonNetwork.Instantiate(OptionUI.Object, new Vector3(BteamX_Coordinate[num], -0.5f, -10), Quaternion.Euler(-90, 180, 0));
+            GameObject player = PhotonNetwork.Instantiate("Character/" + OptionUI.Object, new Vector3(BteamX_Coordinate[num], -0.5f, -10), Quaternion.Euler(-90, 180, 0));
             player.GetComponent<CharacterCon>().PushButtonCon();
             player.transform.localScale = new Vector3(10f, 10f, 10f);
 

@@ -208,7 +208,7 @@ public class GazeView : MonoBehaviour
         sw.WriteLine(resolution[0].ToString() + "," + resolution[1].ToString() + "," + datacount.ToString());
         sw.WriteLine("#GameTime,Gaze_X,Gaze_Y");
         //ここからCSVにデータ出力
-        for (int i = 0; i < datacount - 1; i++)
+        for (int i = 0; i < datacount; i++)
         {
             sw.Write(GameTime[i].ToString("f3"));
             sw.Write(",");

@@ -108,7 +108,7 @@ public class HeartrateApplicationService : MonoBehaviourPunCallbacks
 
                     if (SerialHandler.Get_HeartrateMode) { this.my_heartrateUI.Is_Active(true); }
 
-                    this.my_heartrateUI.Set_PlayerName(OptionUI.Object);
+                    this.my_heartrateUI.Set_PlayerName(PlayerNameManager.playerName);
 
                     this.linePainter.SetInstance(this_LaneCanvas, lineRenderer);
 

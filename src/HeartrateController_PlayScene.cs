@@ -35,6 +35,7 @@ public class HeartrateController_PlayScene : MonoBehaviour
     {
         //ファイルの作成
         outputFile = Application.dataPath + "/../YOUR_RECORD/BPM_FOLDER/" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + NickName.Get_Value() + ".csv";
+        Directory.CreateDirectory(Path.GetDirectoryName(outputFile));
 
         // ファイルを新規作成し、データを書き込む
         using (StreamWriter writer = new StreamWriter(outputFile, true))

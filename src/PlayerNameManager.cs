@@ -174,6 +174,8 @@ public class PlayerNameManager : MonoBehaviour {
                     BayatGames.SaveGameFree.SaveGame.Save(NAMEKEY, ans);
                 }
                 MyName = ans;
+                playerName = ans;
+                playerNameText.text = ans;
                 // Every edit branch checks activeSelf, so closing the panel stops all keyboard
                 // input to the name.
                 KeyBoradPanel.SetActive(false);

@@ -8,7 +8,7 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 /// </summary>
 public class PlayerPropaty_IsSetupOK : MonoBehaviour
 {
-    public static string Key { get; } = "IsSetUpOK";
+    public static string Key { get; } = "IsSetupOK";
     public static void Set(Player player,bool value)
     {
         Hashtable hashtable = new Hashtable();

@@ -133,9 +133,7 @@ IPointerExitHandler
                 }
                 else if (TitleUI.network == "Offline")
                 {
-                    // Offline, the count comes from a CharacterCon on this button's own object,
-                    // not from character.
-                    CharacterCon CharacterCon = GetComponent<CharacterCon>();
+                    CharacterCon CharacterCon = character.GetComponent<CharacterCon>();
                     CharacterCon.pushNum += 1;
                     tugOfWarUI.PushNumText(CharacterCon.pushNum);
                     character.GetComponent<CharacterCon>().StartCoroutine("TugOgWarMove", -3);

@@ -9,7 +9,7 @@ public class RaceGameEndService_Offline : BaseGameEndDomainService
     public override void GameEnd()
     {
         this.Display_EndButtons();
-        this.Display_NextButton();
+        if (CPUCon.Strength < 4) this.Display_NextButton();
         this.NoDisplay_PushButton();
         this.Set_GameEnd();
 

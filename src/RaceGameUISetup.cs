@@ -41,6 +41,7 @@ public class RaceGameUISetup : MonoBehaviour, GameUISetUp
         // ボタン
         PushButton.gameObject.SetActive(true);
         PushButton.interactable = true;
+        FindObjectOfType<MouseMove.RunGame_MouseMoveAction>().SystemStart();
     }
 
     /// <summary>

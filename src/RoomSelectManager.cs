@@ -69,6 +69,7 @@ public class RoomSelectManager : MonoBehaviourPunCallbacks
 
 
         PhotonNetwork.LocalPlayer.SetCustomProperties(myPropaty);
+        TitleUI.playerFlag = true;
 
         JoinRoom();
         
@@ -81,6 +82,7 @@ public class RoomSelectManager : MonoBehaviourPunCallbacks
         myPropaty[Is_Setup_Key] = false;
 
         PhotonNetwork.LocalPlayer.SetCustomProperties(myPropaty);
+        TitleUI.playerFlag = false;
 
         JoinRoom();
 

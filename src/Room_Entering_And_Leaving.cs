@@ -45,8 +45,10 @@ public class Room_Entering_And_Leaving : MonoBehaviourPunCallbacks
     public override void OnMasterClientSwitched(Player newMasterClient)
     {
         // Any change of master sends this client back to the title.
+        // 綱引きはGameUI、徒競走はSystemManager_GameSceneからタイトルへ戻る
         GameUI gameUI = FindObjectOfType<GameUI>();
-        gameUI.Title();
+        if (gameUI != null) gameUI.Title();
+        else FindObjectOfType<SystemManager_GameScene>().ReturnToTitle();
     }
 
     public override void OnPlayerPropertiesUpdate(Player targetPlayer, Hashtable changedProps)

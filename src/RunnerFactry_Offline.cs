@@ -19,6 +19,7 @@ public class RunnerFactry_Offline : MonoBehaviour, ICharacterFactory
         my_Character = my_Runner;
 
         runnerPushButton.RunApplication = my_Runner.GetComponent<RunApplicationService>();
+        FindObjectOfType<MouseMove.RunGame_MouseMoveAction>().Setup(my_Runner.GetComponent<RunApplicationService>());
 
         int random = Random.Range(0,offlineCPU.Length);
 

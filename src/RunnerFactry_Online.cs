@@ -52,6 +52,7 @@ public class RunnerFactry_Online : MonoBehaviour, ICharacterFactory
         this.my_Character = my_character;
 
         runnerPushButton.RunApplication = my_character.GetComponent<RunApplicationService>();
+        FindObjectOfType<MouseMove.RunGame_MouseMoveAction>().Setup(my_character.GetComponent<RunApplicationService>());
     }
     private Vector3 Get_GenerationPoint(RaceType raceType, int lane_num)
     {

@@ -9,7 +9,7 @@ public class StepNumber_ToGoal_Online : BaseStepNumber_ToGoal
 {
     protected override void Setup_StepNumber()
     {
-        this.StepNumber = new StepNumber(RoomPropaty_StepsToGoal.Default_StepCount);
+        this.StepNumber = new StepNumber(RoomPropaty_StepsToGoal.Value);
         stepDisplay.DisplayUpdate(stepNumber.Value.ToString());
     }
 

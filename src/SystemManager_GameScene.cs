@@ -41,7 +41,7 @@ public class SystemManager_GameScene : MonoBehaviourPunCallbacks
         }
         if (Input.GetKeyDown(KeyCode.RightArrow))
         {
-            StartCoroutine(Async_Next());
+            NextStage();
         }
     }
 

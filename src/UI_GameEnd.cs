@@ -43,7 +43,7 @@ public class UI_GameEnd : MonoBehaviourPunCallbacks
 
     public void CountDownStart_NextStage()
     {
-        if (GameManager.stage == 5)
+        if (CPUCon.Strength >= 4)
         {
             return;
         }

@@ -19,6 +19,8 @@ namespace System.IO.Ports
         readonly StringBuilder input = new StringBuilder();   // what the device sent, not yet read
         readonly StringBuilder output = new StringBuilder();  // what was written, not yet a whole line
         bool isOpen;
+        int waitingReaders;   // threads blocked in ReadLine
+        bool read;            // someone has read this port
 
         public SerialPort(string portName, int baudRate, Parity parity, int dataBits, StopBits stopBits)
         {
@@ -114,18 +116,27 @@ namespace System.IO.Ports
                         input.Remove(0, i + NewLine.Length);
                         return line;
                     }
-                    if (ReadTimeout < 0) Monitor.Wait(input);
-                    else
+                    read = true;
+                    waitingReaders++;
+                    Monitor.PulseAll(input);
+                    try
                     {
-                        TimeSpan left = end - DateTime.UtcNow;
-                        if (left <= TimeSpan.Zero) throw new TimeoutException("The operation has timed out.");
-                        Monitor.Wait(input, left);
+                        if (ReadTimeout < 0) Monitor.Wait(input);
+                        else
+                        {
+                            TimeSpan left = end - DateTime.UtcNow;
+                            if (left <= TimeSpan.Zero) throw new TimeoutException("The operation has timed out.");
+                            Monitor.Wait(input, left);
+                        }
                     }
+                    finally { waitingReaders--; }
                 }
             }
         }
 
-        // The device sends text to this port.
+        // The device sends text to this port. If a thread reads the port, the sender waits (up to 0.2 s)
+        // until that reader has taken the line and is waiting again, as it would have in the real time
+        // between two frames: the host runs frames faster than that.
         internal void Receive(string text)
         {
             lock (input)
@@ -133,6 +144,9 @@ namespace System.IO.Ports
                 if (!isOpen) return;
                 input.Append(text);
                 Monitor.PulseAll(input);
+                DateTime end = DateTime.UtcNow.AddMilliseconds(200);
+                while (read && isOpen && (waitingReaders == 0 || input.ToString().Contains(NewLine)) && DateTime.UtcNow < end)
+                    Monitor.Wait(input, 10);
             }
         }
 

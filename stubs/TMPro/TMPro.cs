@@ -1,10 +1,12 @@
 // Stand-in for TextMesh Pro (TMPro): the UI text and the dropdown, keeping their state and drawing nothing.
-// Describe() gives the host one short line for the screen dump.
+// Describe() gives the host one short line for the screen dump. A click on a dropdown opens its list of
+// items, as in Unity, and a click on an item chooses it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -20,7 +22,7 @@ namespace TMPro
 
     public class TextMeshProUGUI : TMP_Text { }
 
-    public class TMP_Dropdown : Selectable
+    public class TMP_Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OptionData
@@ -65,6 +67,22 @@ namespace TMPro
             RefreshShownValue();
         }
 
+        /// <summary>Opens the list: a child "Dropdown List" holding an "Item i: text" per option.</summary>
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable() || transform.Find("Dropdown List") != null) return;
+            var list = new GameObject("Dropdown List", typeof(RectTransform));
+            list.transform.SetParent(transform, false);
+            for (int i = 0; i < m_Options.Count; i++)
+            {
+                var item = new GameObject("Item " + i + ": " + m_Options[i].text, typeof(RectTransform));
+                item.transform.SetParent(list.transform, false);
+                var toggle = item.AddComponent<DropdownItem>();
+                toggle.dropdown = this;
+                toggle.index = i;
+            }
+        }
+
         public void RefreshShownValue()
         {
             if (!m_CaptionText) return;
@@ -73,5 +91,20 @@ namespace TMPro
 
         public string Describe() =>
             "[dropdown] " + m_Value + " of [" + string.Join(", ", m_Options.Select(o => o.text)) + "]" + (interactable ? "" : " locked");
+    }
+
+    /// <summary>An option in an open dropdown list: a click chooses it and closes the list.</summary>
+    public class DropdownItem : UIBehaviour, IPointerClickHandler
+    {
+        internal TMP_Dropdown dropdown;
+        internal int index;
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            Destroy(transform.parent.gameObject);
+            dropdown.value = index;
+        }
+
+        public string Describe() => "[toggle] " + (dropdown.value == index ? "on" : "off");
     }
 }

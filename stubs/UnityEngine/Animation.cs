@@ -32,6 +32,9 @@ namespace UnityEngine
             LastTrigger = name;
             TriggerCount++;
         }
+
+        /// <summary>The last trigger and how many were set, once one has been.</summary>
+        public string Describe() => LastTrigger == null ? null : "[animator] " + LastTrigger + " x" + TriggerCount;
     }
 
     public struct Keyframe

@@ -99,10 +99,9 @@ namespace UnityEngine.EventSystems
             return true;
         }
 
-        /// <summary>A left click on go: the mouse button is down for the next frame, and the click handler nearest go gets the click. False if none did.</summary>
+        /// <summary>A left click on go (the host presses the mouse button a frame before): the click handler nearest go gets the click. False if none did.</summary>
         public static bool Click(GameObject go)
         {
-            Input.Press(KeyCode.Mouse0);
             if (EventSystem.current == null || !Reachable(go)) return false;
             var data = Data(go);
             for (Transform t = go.transform; t != null; t = t.parent)

@@ -50,6 +50,8 @@ namespace UnityEngine
             points[index] = position;
         }
         public Vector3 GetPosition(int index) => points[index];
+        /// <summary>The line's points, once it has some (shown by the host).</summary>
+        public string Describe() => points.Length == 0 ? null : "[line] " + points.Length + " points, last " + points[points.Length - 1];
     }
 
     public class TrailRenderer : Renderer

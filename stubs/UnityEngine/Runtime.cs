@@ -53,7 +53,8 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static string inputString => typed;
-        public static bool anyKeyDown => down.Count > 0;
+        /// <summary>A key went down this frame (typed text comes with its keys).</summary>
+        public static bool anyKeyDown => down.Count > 0 || typed.Length > 0;
         public static bool anyKey => held.Count > 0;
 
         /// <summary>Host: the key is down during the next frame, up during the one after.</summary>

@@ -35,12 +35,21 @@ namespace UnityEngine
         {
             Vector3 wp = position; Quaternion wr = rotation;
             bool wasActive = gameObject.activeInHierarchy;
+            Transform old = parentField;
             parentField?.children.Remove(this);
             parentField = p;
             p?.children.Add(this);
             if (p != null) gameObject.sceneField = p.gameObject.scene;
             if (worldPositionStays) { position = wp; rotation = wr; }
             if (wasActive != gameObject.activeInHierarchy) Engine.ActiveChanged(gameObject, gameObject.activeInHierarchy);
+            if (!ReferenceEquals(old, p)) { ChildrenChanged(old); ChildrenChanged(p); }
+        }
+
+        // OnTransformChildrenChanged: the scripts on a parent that gained or lost a child
+        static void ChildrenChanged(Transform t)
+        {
+            if (t == null) return;
+            foreach (var mb in t.GetComponents<MonoBehaviour>()) if (mb.awoken) Engine.CallMessage(mb, "OnTransformChildrenChanged");
         }
 
         public Transform Find(string path)
@@ -133,5 +142,12 @@ namespace UnityEngine
             set { Vector2 d = value - offsetMax; sizeDelta += d; anchoredPosition += d / 2; }
         }
         public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
+
+        /// <summary>Host: a UI object turned in its plane (a spinner, say) shows its angle.</summary>
+        public string Describe()
+        {
+            float z = localEulerAngles.z;
+            return Mathf.Abs(z) < 0.01f || Mathf.Abs(z - 360) < 0.01f ? null : "[turned " + z.ToString("0", System.Globalization.CultureInfo.InvariantCulture) + "°]";
+        }
     }
 }
