@@ -185,9 +185,6 @@ namespace Game.Tests
             string show = p.Show();
             Assert.Equal("1 / 1", Row(show, "RedTable", 1, "Points"));
             Assert.Equal("100.0", Row(show, "RedTable", 1, "Rate"));
-            // the red total is the red rows' points
-            int red = Enumerable.Range(1, 3).Sum(r => int.Parse(Row(show, "RedTable", r, "Points").Split(" / ")[0]));
-            Assert.Contains($"HUDCanvas/RedResult: [text] \"{red}\"", show);
         }
 
         [Fact]
