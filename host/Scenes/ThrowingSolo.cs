@@ -79,12 +79,12 @@ namespace Host.Scenes
             B.Add<Celebration_Audio>(celebration, ("se_Drum", B.Clip("drum", 1.5f)), ("se_Fanfare", B.Clip("fanfare", 3)),
                 ("SE_Audio", celebration.AddComponent<AudioSource>()));
 
-            // the dialog: SystemCommand binds Yes and No itself. The Yes/No panel is active under the canvas that
-            // DialogCanvasController hides at Start: YesNoDialog finds the buttons' texts before Set_Dialog shows it.
+            // the dialog: SystemCommand binds Yes and No itself. The buttons sit beside the panels, not in them: the
+            // dialog reads their labels before it opens its panel, and closing hides the panels again.
             var dialog = UICanvas("DialogCanvas", out var dialogCanvas);
-            var yesNo = B.Go("Dialog_YESNO", dialog, ui: true);
-            var yes = B.Button("YesButton", yesNo);
-            var no = B.Button("NoButton", yesNo);
+            var yesNo = B.Go("Dialog_YESNO", dialog, false, true);
+            var yes = B.Button("YesButton", dialog);
+            var no = B.Button("NoButton", dialog);
             Text("Text", yes.gameObject);
             Text("Text", no.gameObject);
             var okPanel = B.Go("Dialog_OK", dialog, false, true);
