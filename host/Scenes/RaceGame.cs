@@ -9,33 +9,12 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static Host.Scenes.B;
 
 namespace Host.Scenes
 {
     static class RaceGame
     {
-        static TextMeshProUGUI Text(string name, GameObject parent, string text = "")
-        {
-            var t = B.Go(name, parent, ui: true).AddComponent<TextMeshProUGUI>();
-            t.text = text;
-            return t;
-        }
-
-        /// <summary>A heart-rate panel: name, BPM, heart, back and monitor, hidden until a value comes.</summary>
-        static HeartrateUI Heart(string name, GameObject parent)
-        {
-            var go = B.Go(name, parent, ui: true);
-            TextMeshProUGUI T(string n) { var t = Text(n, go); t.enabled = false; return t; }
-            Image I(string n) { var i = B.Go(n, go, ui: true).AddComponent<Image>(); i.enabled = false; return i; }
-            var player = T("PlayerName");
-            var bpm = T("BPMValue");
-            var heart = I("Heart");
-            ((RectTransform)heart.transform).sizeDelta = new Vector2(40, 40);
-            go.AddComponent<PhotonView>();
-            return B.Add<HeartrateUI>(go, ("Text_PlayerName", player), ("Text_BPMValue", bpm), ("Image_Heart", heart),
-                ("Backimgae", I("Back")), ("Bpm_MoniterImage", I("Moniter")));
-        }
-
         /// <summary>A course: the ground, and a world canvas per lane where the BPM graph is drawn.</summary>
         static Canvas[] Course(GameObject course, int lanes) =>
             Enumerable.Range(0, lanes).Select(i => B.Go("Lane" + i, course, ui: true).AddComponent<Canvas>()).ToArray();

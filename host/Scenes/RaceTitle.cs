@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static Host.Scenes.B;
 
 namespace Host.Scenes
 {
@@ -14,13 +15,6 @@ namespace Host.Scenes
         /// <summary>The characters of the option screen: each needs its "Character/name" prefab in the game scenes.</summary>
         static readonly string[] Characters = { "Ordinary", "Athlete" };
         static readonly string[] Mixes = { "Master", "BGM", "SE", "Voice" };
-
-        static TextMeshProUGUI Text(string name, GameObject parent, string text = "")
-        {
-            var t = B.Go(name, parent, ui: true).AddComponent<TextMeshProUGUI>();
-            t.text = text;
-            return t;
-        }
 
         static Image Image(string name, GameObject parent, string sprite = null)
         {

@@ -8,6 +8,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static Host.Scenes.B;
 
 namespace Host.Scenes
 {
@@ -141,31 +142,5 @@ namespace Host.Scenes
             B.Go("EventSystem").AddComponent<EventSystem>();
         }
 
-        static GameObject UICanvas(string name, bool on, out Canvas canvas)
-        {
-            var go = B.Go(name, ui: true);
-            canvas = go.AddComponent<Canvas>();
-            canvas.enabled = on;
-            return go;
-        }
-
-        static TextMeshProUGUI Text(string name, GameObject parent, string text = "")
-        {
-            var t = B.Go(name, parent, ui: true).AddComponent<TextMeshProUGUI>();
-            t.text = text;
-            return t;
-        }
-
-        /// <summary>An inactive result table with three rows: name, "points / pushes", rate.</summary>
-        static GameObject Table(string name, GameObject parent)
-        {
-            var table = B.Go(name, parent, false, true);
-            for (int i = 1; i <= 3; i++)
-            {
-                var row = B.Go("Row" + i, table, ui: true);
-                B.Add<Player_ResultDisplay>(row, ("text_PlayerName", Text("Name", row)), ("text_PointCount_PushCount", Text("Points", row)), ("text_Rate", Text("Rate", row)));
-            }
-            return table;
-        }
     }
 }

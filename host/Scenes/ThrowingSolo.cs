@@ -9,6 +9,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static Host.Scenes.B;
 
 namespace Host.Scenes
 {
@@ -112,32 +113,6 @@ namespace Host.Scenes
             cam.transform.position = new Vector3(0, 8, -12);
             cam.AddComponent<Camera>();
             B.Go("EventSystem").AddComponent<EventSystem>();
-        }
-
-        static GameObject UICanvas(string name, out Canvas canvas)
-        {
-            var go = B.Go(name, ui: true);
-            canvas = go.AddComponent<Canvas>();
-            return go;
-        }
-
-        static TextMeshProUGUI Text(string name, GameObject parent, string text = "")
-        {
-            var t = B.Go(name, parent, ui: true).AddComponent<TextMeshProUGUI>();
-            t.text = text;
-            return t;
-        }
-
-        /// <summary>An inactive result table with three rows: name, "points / pushes", rate.</summary>
-        static GameObject Table(string name, GameObject parent)
-        {
-            var table = B.Go(name, parent, false, true);
-            for (int i = 1; i <= 3; i++)
-            {
-                var row = B.Go("Row" + i, table, ui: true);
-                B.Add<Player_ResultDisplay>(row, ("text_PlayerName", Text("Name", row)), ("text_PointCount_PushCount", Text("Points", row)), ("text_Rate", Text("Rate", row)));
-            }
-            return table;
         }
 
         /// <summary>An inactive full-screen image that GazeView sizes and fills.</summary>

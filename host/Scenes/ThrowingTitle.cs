@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using XCharts.Runtime;
+using static Host.Scenes.B;
 
 namespace Host.Scenes
 {
@@ -161,16 +162,6 @@ namespace Host.Scenes
             test.onClick.AddPersistent(viewer, "Start_TestMode");
             endTest.onClick.AddPersistent(viewer, "End_TestMode");
         }
-
-        static GameObject UICanvas(string name, bool on, out Canvas canvas)
-        {
-            var go = B.Go(name, ui: true);
-            canvas = go.AddComponent<Canvas>();
-            canvas.enabled = on;
-            return go;
-        }
-
-        static TextMeshProUGUI Text(string name, GameObject parent) => B.Go(name, parent, ui: true).AddComponent<TextMeshProUGUI>();
 
         /// <summary>A join-type button's check icon and colour line.</summary>
         static Image[] Marks(Button b)

@@ -31,12 +31,8 @@ namespace UnityEngine
     {
         float playingUntil = -1;
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
         /// <summary>The last clip started on this source (shown by the host).</summary>
         public AudioClip LastPlayed { get; private set; }
 
@@ -48,8 +44,6 @@ namespace UnityEngine
             playingUntil = Time.time + clip.length / Math.Max(Math.Abs(pitch), 0.01f);
         }
         public void Stop() => playingUntil = -1;
-        public void Pause() => playingUntil = -1;
-        public void UnPause() => Play();
         public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1);
         public void PlayOneShot(AudioClip c, float volumeScale)
         {
@@ -59,26 +53,18 @@ namespace UnityEngine
         }
     }
 
-    public class AudioListener : Behaviour { }
-
     /// <summary>The legacy loader, for a local file: the clip is read at once.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         readonly string url;
         public WWW(string url) { this.url = url; }
-        public bool isDone => true;
-        public string error => File.Exists(LocalPath) ? null : "Cannot connect to destination host";
         string LocalPath => url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? url.Substring(7).TrimStart('/').Insert(0, "/") : url;
         public AudioClip GetAudioClip(bool threeD, bool stream) => AudioClip.FromFile(LocalPath);
-        public AudioClip GetAudioClip() => GetAudioClip(false, false);
-        public void Dispose() { }
     }
 }
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerGroup : Object { }
-
     /// <summary>Keeps the exposed parameters' values.</summary>
     public class AudioMixer : Object
     {
@@ -89,6 +75,5 @@ namespace UnityEngine.Audio
             if (!exposed.ContainsKey(name)) return false;
             exposed[name] = value; return true;
         }
-        public bool GetFloat(string name, out float value) => exposed.TryGetValue(name, out value);
     }
 }

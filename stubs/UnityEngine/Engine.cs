@@ -66,7 +66,7 @@ namespace UnityEngine
             building = assetMode = 0; fixedAccumulator = 0; inFixed = false;
             QuitRequested = HasQuit = false;
             Time.Reset(); Input.Reset(); SceneManager.Reset();
-            PlayerPrefs.Reset(); Resources.Reset();
+            Resources.Reset();
             Resetting?.Invoke();
             SynchronizationContext.SetSynchronizationContext(context);
         }
@@ -241,13 +241,6 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
             catch (Exception e) { Debug.LogException(e); }
-        }
-
-        internal static string IteratorMethodName(IEnumerator routine)
-        {
-            // compiler-made iterator classes are named "<Method>d__N"
-            string n = routine.GetType().Name;
-            return n.StartsWith("<") && n.IndexOf('>') > 1 ? n.Substring(1, n.IndexOf('>') - 1) : n;
         }
 
         /// <summary>Calls a message on every live script (OnApplicationQuit, say).</summary>

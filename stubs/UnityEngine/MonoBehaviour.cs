@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -13,8 +12,6 @@ namespace UnityEngine
         internal bool awoken, started, startQueued;
         internal List<Coroutine> coroutines = new List<Coroutine>();
         internal List<Engine.InvokeEntry> invokes = new List<Engine.InvokeEntry>();
-
-        public bool useGUILayout { get; set; }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -41,18 +38,11 @@ namespace UnityEngine
         {
             foreach (var c in coroutines.ToArray()) if (c.root == routine) c.Stop();
         }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (var c in coroutines.ToArray()) if (c.methodName == methodName) c.Stop();
-        }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.Stop(); }
 
         public void Invoke(string methodName, float time) => invokes.Add(new Engine.InvokeEntry { method = methodName, at = Time.time + time, repeat = -1 });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => invokes.Add(new Engine.InvokeEntry { method = methodName, at = Time.time + time, repeat = repeatRate });
         public void CancelInvoke() => invokes.Clear();
         public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.method == methodName);
-        public bool IsInvoking() => invokes.Count > 0;
-        public bool IsInvoking(string methodName) => invokes.Any(i => i.method == methodName);
 
         public static void print(object message) => Debug.Log(message);
     }
@@ -74,31 +64,10 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
     }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
 
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone { get; internal set; }
-        public float progress => isDone ? 1 : 0;
-        public event Action<AsyncOperation> completed;
-        internal void Complete() { isDone = true; completed?.Invoke(this); }
     }
 
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
@@ -106,7 +75,6 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator root;
-        internal readonly string methodName;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waiting;   // what the top enumerator yielded
         float waitUntil;
@@ -116,7 +84,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner; root = routine;
-            methodName = Engine.IteratorMethodName(routine);
             stack.Push(routine);
         }
 

@@ -16,7 +16,6 @@ namespace UnityEngine
         string objName = "";
 
         public virtual string name { get => objName; set => objName = value; }
-        public int GetInstanceID() => instanceId;
         public override string ToString() => $"{name} ({GetType().Name})";
 
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
@@ -33,8 +32,6 @@ namespace UnityEngine
         internal Object CloneShallow() { var o = (Object)MemberwiseClone(); o.instanceId = nextId++; return o; }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, null, null, parent);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Instantiate(original, null, null, parent);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, position, rotation, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Instantiate(original, position, rotation, parent);
 
@@ -44,7 +41,6 @@ namespace UnityEngine
             if (obj is null || obj.destroyed) return;
             Engine.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -54,11 +50,8 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)Engine.FindObjects(typeof(T), includeInactive).FirstOrDefault();
         public static Object FindObjectOfType(Type type) => Engine.FindObjects(type, false).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjects(typeof(T), false).Cast<T>().ToArray();
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Engine.FindObjects(typeof(T), includeInactive).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) => Engine.FindObjects(type, false).ToArray();
     }
 
     public sealed class GameObject : Object
@@ -69,7 +62,6 @@ namespace UnityEngine
         internal bool isAsset;
         string tagField = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] types)
         {
@@ -131,9 +123,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
-        public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null; }
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
@@ -173,14 +163,6 @@ namespace UnityEngine
             return null;
         }
         public static GameObject FindGameObjectWithTag(string tag) => Engine.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.CompareTag(tag));
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.LiveObjects().Where(g => g.activeInHierarchy && g.CompareTag(tag)).ToArray();
-
-        public void SendMessage(string method) => SendMessage(method, null);
-        public void SendMessage(string method, object arg)
-        {
-            foreach (var c in components.OfType<MonoBehaviour>().ToArray()) Engine.CallMessage(c, method, arg);
-        }
     }
 
     public class Component : Object
@@ -194,15 +176,10 @@ namespace UnityEngine
         public string tag { get => gameObjectField.tag; set => gameObjectField.tag = value; }
         public bool CompareTag(string t) => gameObjectField.CompareTag(t);
         public T GetComponent<T>() => gameObjectField.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObjectField.GetComponent(type);
         public T[] GetComponents<T>() => gameObjectField.GetComponents<T>();
-        public bool TryGetComponent<T>(out T c) => gameObjectField.TryGetComponent(out c);
         public T GetComponentInChildren<T>() => gameObjectField.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => gameObjectField.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => gameObjectField.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObjectField.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObjectField.GetComponentInParent<T>();
-        public void SendMessage(string method, object arg = null) => gameObjectField.SendMessage(method, arg);
     }
 
     public class Behaviour : Component
@@ -223,19 +200,11 @@ namespace UnityEngine
 
     // Attributes that the editor reads; here they only need to exist.
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
         internal Type[] Types;
         public RequireComponent(Type a) { Types = new[] { a }; }
-        public RequireComponent(Type a, Type b) { Types = new[] { a, b }; }
-        public RequireComponent(Type a, Type b, Type c) { Types = new[] { a, b, c }; }
     }
 
     /// <summary>Clones a hierarchy, its components and their fields; references inside the original point at the clone.</summary>

@@ -1,10 +1,9 @@
-// Stand-in for the Unity engine: time, input, application paths and quit, player prefs, logging,
+// Stand-in for the Unity engine: time, input, application paths and quit, logging,
 // resources, system info, screen and cursor, scenes. The host sets the clock, the input and the data folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -55,7 +54,6 @@ namespace UnityEngine
         public static string inputString => typed;
         /// <summary>A key went down this frame (typed text comes with its keys).</summary>
         public static bool anyKeyDown => down.Count > 0 || typed.Length > 0;
-        public static bool anyKey => held.Count > 0;
 
         /// <summary>Host: the key is down during the next frame, up during the one after.</summary>
         public static void Press(KeyCode key) { lock (queued) queued.Add(key); }
@@ -77,21 +75,14 @@ namespace UnityEngine
         internal static void Reset() { down.Clear(); held.Clear(); up.Clear(); queued.Clear(); typed = queuedText = ""; mousePosition = Vector3.zero; }
 
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-        public static bool GetKey(KeyCode k) => held.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => up.Contains(k);
         public static bool GetMouseButtonDown(int b) => down.Contains(KeyCode.Mouse0 + b);
-        public static bool GetMouseButton(int b) => held.Contains(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonUp(int b) => up.Contains(KeyCode.Mouse0 + b);
 
         // The input manager's buttons: "Joystick" is the joystick's first button.
         static KeyCode Button(string name) => name == "Joystick" ? KeyCode.JoystickButton0
             : throw new ArgumentException($"Input Button {name} is not setup.");
         public static bool GetButtonDown(string name) => down.Contains(Button(name));
-        public static bool GetButton(string name) => held.Contains(Button(name));
-        public static bool GetButtonUp(string name) => up.Contains(Button(name));
     }
-
-    public enum RuntimePlatform { LinuxPlayer = 13, WindowsPlayer = 2 }
 
     public static class Application
     {
@@ -102,67 +93,17 @@ namespace UnityEngine
         public static string dataPath => Path.Combine(root, "Game_Data");
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static string persistentDataPath => Path.Combine(root, "persistent");
-        public static bool isPlaying => true;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static int targetFrameRate { get; set; } = -1;
-        public static string version => "0.2";
         public static void Quit() => Engine.QuitRequested = true;
     }
-
-    /// <summary>Saved settings, in PlayerPrefs.json under the data folder.</summary>
-    public static class PlayerPrefs
-    {
-        static Dictionary<string, JsonElement> values;
-        static string File => Path.Combine(Application.DataRoot, "PlayerPrefs.json");
-
-        static Dictionary<string, JsonElement> Values
-        {
-            get
-            {
-                if (values == null)
-                    values = System.IO.File.Exists(File)
-                        ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(System.IO.File.ReadAllText(File))
-                        : new Dictionary<string, JsonElement>();
-                return values;
-            }
-        }
-        internal static void Reset() => values = null;
-
-        static void Set(string key, object v)
-        {
-            Values[key] = JsonSerializer.SerializeToElement(v);
-            Save();
-        }
-        public static void Save()
-        {
-            Directory.CreateDirectory(Application.DataRoot);
-            System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Values));
-        }
-        public static void SetInt(string key, int v) => Set(key, v);
-        public static void SetFloat(string key, float v) => Set(key, v);
-        public static void SetString(string key, string v) => Set(key, v);
-        public static int GetInt(string key, int def = 0) => Values.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.Number ? (int)e.GetDouble() : def;
-        public static float GetFloat(string key, float def = 0) => Values.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.Number ? (float)e.GetDouble() : def;
-        public static string GetString(string key, string def = "") => Values.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.String ? e.GetString() : def;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
-    }
-
-    public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static class Debug
     {
         public static void Log(object message) => Engine.Log(message?.ToString() ?? "Null");
         public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Engine.Log("Warning: " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Engine.Log("Error: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogException(Exception e) => Engine.Log("Exception: " + e);
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0) { }
     }
 
     /// <summary>The Resources folder: the prefabs the host registers; missing art is a blank placeholder.</summary>
@@ -187,7 +128,7 @@ namespace UnityEngine
         }
     }
 
-    public enum GraphicsDeviceType { Null = 4, OpenGLCore = 17, Vulkan = 21 }
+    public enum GraphicsDeviceType { Null = 4 }
 
     /// <summary>This machine's values.</summary>
     public static class SystemInfo
@@ -217,12 +158,11 @@ namespace UnityEngine
         public static int height { get; set; } = 1080;
     }
 
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorMode { ForceSoftware }
 
     public static class Cursor
     {
         public static Texture2D texture { get; private set; }
-        public static bool visible { get; set; } = true;
         public static void SetCursor(Texture2D tex, Vector2 hotspot, CursorMode mode) => texture = tex;
     }
 
@@ -232,13 +172,10 @@ namespace UnityEngine
         public int height { get; protected set; }
     }
 
-    public enum TextureFormat { RGBA32 = 4, RGB24 = 3, ARGB32 = 5 }
-
     public class Texture2D : Texture
     {
         internal byte[] encoded;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
         /// <summary>Keeps the image file's bytes and reads its size from a PNG header.</summary>
         public bool LoadImage(byte[] data)
         {
@@ -250,7 +187,6 @@ namespace UnityEngine
             }
             return true;
         }
-        public void Apply() { }
     }
 
     public class Sprite : Object
@@ -258,36 +194,25 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture?.name };
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
     }
 
     public class Camera : Behaviour
     {
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
-        public float fieldOfView { get; set; } = 60;
         public float orthographicSize { get; set; } = 5;
-        public Color backgroundColor { get; set; }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         internal int handle;
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => handle != 0;
         public bool IsValid() => handle != 0;
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = handle;
-            return Engine.LiveObjects().Where(g => g.transform.parent == null && g.sceneField.handle == h).ToArray();
-        }
-        public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-        public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object o) => o is Scene s && s.handle == handle;
         public override int GetHashCode() => handle;
     }
@@ -306,7 +231,6 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>Host: adds a scene at the next build index; build makes its objects.</summary>
         public static void Register(string name, Action build) => scenes.Add((name, build));
-        public static int sceneCountInBuildSettings => scenes.Count;
 
         internal static void Reset()
         {
@@ -336,6 +260,5 @@ namespace UnityEngine.SceneManagement
             if (i < 0) { Debug.LogError($"Scene '{name}' couldn't be loaded because it has not been added to the build settings"); return; }
             pending = i;
         }
-        public static void LoadScene(int buildIndex) => pending = buildIndex;
     }
 }

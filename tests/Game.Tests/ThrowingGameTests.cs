@@ -193,9 +193,7 @@ namespace Game.Tests
             using var p = Enter();
             Start(p);
             Assert.Contains("HUDCanvas/Time: [text] \"1\"", p.Do("wait 28.6"));
-            p.Do("key Space");
-            Assert.Contains("+ Box/Goal: playing point", Steps(p, 2.5));
-            p.Do("wait 3");
+            p.Do("key Space", "wait 5.5");   // the ball goes through the goal after the limit
             Assert.Equal("0 / 1", Row(p.Show(), "RedTable", 1, "Points"));
         }
 

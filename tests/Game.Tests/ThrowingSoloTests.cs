@@ -159,10 +159,12 @@ namespace Game.Tests
             {
                 string ask = p.Do("click HudBackButton");
                 Assert.Contains("+ DialogCanvas/Dialog_YESNO/Message: [text] \"タイトルに戻りますか？\"", ask);
-                Assert.Contains("+ DialogCanvas/Dialog_YESNO/YesButton/Text: [text] \"戻る\"", ask);
-                Assert.Contains("+ DialogCanvas/Dialog_YESNO/NoButton/Text: [text] \"キャンセル\"", ask);
+                Assert.Contains("+ DialogCanvas/YesButton/Text: [text] \"戻る\"", ask);
+                Assert.Contains("+ DialogCanvas/NoButton/Text: [text] \"キャンセル\"", ask);
                 string cancel = p.Do("click NoButton");
                 Assert.Contains("- DialogCanvas: [canvas]", cancel);
+                Assert.Contains("+ DialogCanvas/YesButton/Text: [text] \"戻る\"", p.Do("click HudBackButton"));   // it asks again after a Cancel
+                p.Do("click NoButton");
                 Assert.Contains("scene: ThrowingBallGame_Solo", p.Show());
                 PlayToTheEnd(p);
                 Assert.Contains("+ scene: Title", p.Do("click EndTitleButton"));
@@ -172,7 +174,7 @@ namespace Game.Tests
                 PlayToTheEnd(p);
                 string ask = p.Do("click EndExitButton");
                 Assert.Contains("+ DialogCanvas/Dialog_YESNO/Message: [text] \"ゲームを終了しますか？\"", ask);
-                Assert.Contains("+ DialogCanvas/Dialog_YESNO/YesButton/Text: [text] \"終了\"", ask);
+                Assert.Contains("+ DialogCanvas/YesButton/Text: [text] \"終了\"", ask);
                 Assert.False(p.Ended);
                 p.Do("click YesButton");
                 Assert.True(p.Ended);
