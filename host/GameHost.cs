@@ -129,8 +129,6 @@ namespace Host
         static readonly Dictionary<Type, MethodInfo> describers = new Dictionary<Type, MethodInfo>();
         static string Describe(Component c)
         {
-            if (c is AudioSource a)
-                return a.isPlaying && a.LastPlayed != null ? "playing " + a.LastPlayed.name + (a.pitch != 1 ? " at pitch " + a.pitch.ToString(CultureInfo.InvariantCulture) : "") : null;
             var t = c.GetType();
             if (!describers.TryGetValue(t, out var m))
                 describers[t] = m = t.GetMethod("Describe", BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes);

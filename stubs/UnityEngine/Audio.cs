@@ -33,14 +33,16 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
-        /// <summary>The last clip started on this source (shown by the host).</summary>
-        public AudioClip LastPlayed { get; private set; }
+        AudioClip lastPlayed;   // the last clip started on this source
 
         public bool isPlaying => loop && playingUntil >= 0 || Time.time < playingUntil;
+        /// <summary>The clip playing, and its pitch when not 1 (shown by the host).</summary>
+        public string Describe() => isPlaying && lastPlayed != null
+            ? "playing " + lastPlayed.name + (pitch != 1 ? " at pitch " + pitch.ToString(System.Globalization.CultureInfo.InvariantCulture) : "") : null;
         public void Play()
         {
             if (clip == null) return;
-            LastPlayed = clip;
+            lastPlayed = clip;
             playingUntil = Time.time + clip.length / Math.Max(Math.Abs(pitch), 0.01f);
         }
         public void Stop() => playingUntil = -1;
@@ -48,7 +50,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c, float volumeScale)
         {
             if (c == null) return;
-            LastPlayed = c;
+            lastPlayed = c;
             playingUntil = Math.Max(playingUntil, Time.time + c.length);
         }
     }

@@ -23,7 +23,6 @@ namespace UnityEngine
         static readonly ConcurrentQueue<Action> posts = new ConcurrentQueue<Action>();
         static readonly SemaphoreSlim postSignal = new SemaphoreSlim(0);
         static readonly MainThreadContext context = new MainThreadContext();
-        static long order;
         static int building, assetMode;
         static float fixedAccumulator;
         static bool inFixed;
@@ -43,7 +42,6 @@ namespace UnityEngine
         /// <summary>Async methods that have started and not finished (SynchronizationContext operations).</summary>
         public static int PendingAsync => Volatile.Read(ref pendingAsync);
         internal static bool InFixedUpdate => inFixed;
-        internal static long NextOrder() => ++order;
 
         /// <summary>Runs an action on the main thread at the start of the next frame.</summary>
         public static void Post(Action a) { posts.Enqueue(a); postSignal.Release(); }
@@ -116,7 +114,7 @@ namespace UnityEngine
 
         internal static void Instantiated(GameObject copy)
         {
-            foreach (var mb in copy.GetComponentsInChildren<MonoBehaviour>(true)) if (!behaviours.Contains(mb)) behaviours.Add(mb);
+            behaviours.AddRange(copy.GetComponentsInChildren<MonoBehaviour>(true));   // the clone's scripts were added with no lifecycle
             if (building == 0 && copy.activeInHierarchy) WakeTree(copy);
         }
 
@@ -315,7 +313,6 @@ namespace UnityEngine
                 inFixed = true;
                 try
                 {
-                    Time.fixedTime += Time.fixedDeltaTime;
                     foreach (var mb in Running()) CallMessage(mb, "FixedUpdate");
                     PhysicsStep?.Invoke(Time.fixedDeltaTime);
                     RunCoroutines(Phase.Fixed);

@@ -75,7 +75,6 @@ namespace UnityEngine
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
         public string tag { get => tagField; set => tagField = value; }
-        public int layer { get; set; }
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy => activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public SceneManagement.Scene scene => transform.root.gameObject.sceneField;
@@ -113,7 +112,6 @@ namespace UnityEngine
         internal Component AddComponentInternal(Component c, bool lifecycle)
         {
             c.gameObjectField = this;
-            c.creationOrder = Engine.NextOrder();
             components.Add(c);
             foreach (var req in c.GetType().GetCustomAttributes<RequireComponent>(true))
                 foreach (var t in req.Types) if (t != null && GetComponent(t) == null) AddComponent(t);
@@ -168,7 +166,6 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject gameObjectField;
-        internal long creationOrder;
 
         public GameObject gameObject => gameObjectField;
         public Transform transform => gameObjectField.transform;
@@ -230,7 +227,7 @@ namespace UnityEngine
         {
             var copy = src.transform is RectTransform ? new GameObject(src.name, typeof(RectTransform)) : new GameObject(src.name);
             map[src] = copy;
-            copy.tag = src.tag; copy.layer = src.layer;
+            copy.tag = src.tag;
             copy.activeSelfField = src.activeSelfField;
             copy.transform.CopyFrom(src.transform);
             map[src.transform] = copy.transform;

@@ -12,23 +12,21 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get => Engine.InFixedUpdate ? fixedDeltaTime : scaledDelta; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get; internal set; }
         public static int frameCount { get; private set; }
         static float scaledDelta;
 
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt; unscaledTime += dt; realtimeSinceStartup += dt;
+            unscaledDeltaTime = dt; realtimeSinceStartup += dt;
             scaledDelta = dt * timeScale; time += scaledDelta;
         }
         internal static void Reset()
         {
-            time = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = fixedTime = scaledDelta = 0;
+            time = unscaledDeltaTime = realtimeSinceStartup = scaledDelta = 0;
             timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0;
         }
     }
@@ -174,12 +172,10 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        internal byte[] encoded;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        /// <summary>Keeps the image file's bytes and reads its size from a PNG header.</summary>
+        /// <summary>Reads the image's size from a PNG header.</summary>
         public bool LoadImage(byte[] data)
         {
-            encoded = data;
             if (data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
             {
                 width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];

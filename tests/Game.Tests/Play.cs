@@ -26,12 +26,14 @@ namespace Game.Tests
         public string Data { get; }
         public string Boot { get; }
 
-        /// <summary>Starts a program at its Title; the same data folder again is the next start.</summary>
-        public Play(string program, string data = null)
+        /// <summary>Starts a program at its Title, with the heart-rate sensor plugged in at that rate or not; the same data folder again is the next start.</summary>
+        public Play(string program, string data = null, int? sensor = null)
         {
             Data = data ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             var type = context.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "Host.dll")).GetType("Host.GameHost");
-            host = Activator.CreateInstance(type, program, Data);
+            Environment.SetEnvironmentVariable("HEARTRATE_SENSOR", sensor?.ToString());
+            try { host = Activator.CreateInstance(type, program, Data); }
+            finally { Environment.SetEnvironmentVariable("HEARTRATE_SENSOR", null); }
             doCommand = type.GetMethod("Do");
             output = type.GetMethod("Output");
             Boot = (string)output.Invoke(host, null);

@@ -335,10 +335,7 @@ namespace Game.Tests
         [Fact] // G14
         public void HeartRate_EachLinePushes_ShowsBpmAndName_DrawsTheLine()
         {
-            Environment.SetEnvironmentVariable("HEARTRATE_SENSOR", "60");
-            Play p;
-            try { p = new Play("race"); } finally { Environment.SetEnvironmentVariable("HEARTRATE_SENSOR", null); }
-            using (p)
+            using (var p = new Play("race", sensor: 60))
             {
                 p.Do("wait 3", "sensor off", "click Yes");
                 string name = Regex.Match(p.Show(), @"Canvas/PlayerNameText: \[text\] ""(\w+)""").Groups[1].Value;

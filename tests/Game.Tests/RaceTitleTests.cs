@@ -12,10 +12,7 @@ namespace Game.Tests
         /// <summary>Starts the race program, the heart-rate sensor plugged in at that rate or not; Yes to a first licence prompt.</summary>
         static Play Title(int? sensor = null, string data = null, bool yes = true)
         {
-            Environment.SetEnvironmentVariable("HEARTRATE_SENSOR", sensor?.ToString());
-            Play p;
-            try { p = new Play("race", data); }
-            finally { Environment.SetEnvironmentVariable("HEARTRATE_SENSOR", null); }
+            var p = new Play("race", data, sensor);
             if (data == null && yes) p.Do("click Yes", "wait 0.5");
             return p;
         }

@@ -238,10 +238,7 @@ namespace Game.Tests
         [Fact]
         public void G8_G12_WithTheSensorEachBeatThrowsAndTwoMinutesOfBPMAreLogged()
         {
-            Environment.SetEnvironmentVariable("HEARTRATE_SENSOR", "60");
-            Play p;
-            try { p = new Play("throwingball"); } finally { Environment.SetEnvironmentVariable("HEARTRATE_SENSOR", null); }
-            using (p)
+            using (var p = new Play("throwingball", sensor: 60))
             {
                 p.Do("click Yes", "wait 3");
                 Assert.Contains("COM : COM3", p.Show());

@@ -11,16 +11,11 @@ namespace Game.Tests
     {
         const string Name = "police(Clone)/Label/Name: ", Counter = "police(Clone)/Label/Counter: ";
 
-        static Play Solo(string sensor = null)
+        static Play Solo(int? sensor = null)
         {
-            Environment.SetEnvironmentVariable("HEARTRATE_SENSOR", sensor);
-            try
-            {
-                var p = new Play("throwingball");
-                p.Do("click Yes", sensor == null ? "wait 0.1" : "wait 3", "click SoloButton");
-                return p;
-            }
-            finally { Environment.SetEnvironmentVariable("HEARTRATE_SENSOR", null); }
+            var p = new Play("throwingball", sensor: sensor);
+            p.Do("click Yes", sensor == null ? "wait 0.1" : "wait 3", "click SoloButton");
+            return p;
         }
 
         static Play Match()
@@ -85,7 +80,7 @@ namespace Game.Tests
         [Fact]
         public void S3_SpaceJoystickClickGazeMouseTravelAndEachHeartbeatThrow()
         {
-            using var p = Solo("70");
+            using var p = Solo(70);
             p.Do("sensor off", "wait 1", "click StartButton", "move 0 0");
             foreach (var input in new[] { "key Space", "key JoystickButton0", "mouse 0", "point GazeButton", "move 1200 0" })
             {

@@ -11,9 +11,9 @@ namespace Game.Tests
     {
         const string Room1 = "RoomSelectCanvas/RoomButton1: ", Room2 = "RoomSelectCanvas/RoomButton2: ";
 
-        static Play Start()
+        static Play Start(int? sensor = null)
         {
-            var p = new Play("throwingball");
+            var p = new Play("throwingball", sensor: sensor);
             p.Do("click Yes");
             return p;
         }
@@ -23,14 +23,9 @@ namespace Game.Tests
 
         static Play StartWithSensor(out string search)
         {
-            Environment.SetEnvironmentVariable("HEARTRATE_SENSOR", "70");
-            try
-            {
-                var p = Start();
-                search = p.Do("wait 1", "wait 2");
-                return p;
-            }
-            finally { Environment.SetEnvironmentVariable("HEARTRATE_SENSOR", null); }
+            var p = Start(70);
+            search = p.Do("wait 1", "wait 2");
+            return p;
         }
 
         static Play Online()

@@ -257,36 +257,31 @@ namespace Game.Tests
         [Fact]
         public void W11_EachHeartBeatPullsTheRope_OfflineLeft_OnlineByTheTeam()
         {
-            System.Environment.SetEnvironmentVariable("HEARTRATE_SENSOR", "60"); // plugged in before the game starts
-            try
+            using (var p = new Play("race", sensor: 60))  // plugged in before the game starts
             {
-                using (var p = new Play("race"))
-                {
-                    // the Title finds the sensor while it starts
-                    Assert.Contains("+ Canvas/COMText: [text] \"COM : COM3\"", p.Do("click Yes", "wait 5"));
-                    p.Do("click TugOfWarOfflineButton", "wait 0.6", "wait 2");
-                    Assert.Equal("BPM:60", Text(p, "TugHUD/OfflineHR/BPMValue"));
-                    Assert.Equal("0", Text(p, "TugHUD/A0"));
-                    p.Do("wait 2");
-                    float x = X(p, "Rope");
-                    int n = int.Parse(Text(p, "TugHUD/A0"));
-                    p.Do("wait 2.5");
-                    Assert.InRange(int.Parse(Text(p, "TugHUD/A0")) - n, 2, 3);
-                    Assert.True(X(p, "Rope") <= x - 2);
-                }
-                using (var p = new Play("race"))
-                {
-                    p.Do("click Yes", "wait 5");
-                    Room7(p, "JoinButton");
-                    p.Do("click BButton", "key Alpha0", "click OKButton", "wait 6");
-                    string s = p.Show();
-                    Assert.Contains("MyNameText(Clone): [text] \"You\"", s);
-                    Assert.Contains("TugHUD/BPanels/HR0/BPMValue: [text] \"BPM:60\"", s);
-                    Assert.NotEqual("0", Text(p, "TugHUD/B0"));
-                    Assert.True(X(p, "Rope") >= 2);
-                }
+                // the Title finds the sensor while it starts
+                Assert.Contains("+ Canvas/COMText: [text] \"COM : COM3\"", p.Do("click Yes", "wait 5"));
+                p.Do("click TugOfWarOfflineButton", "wait 0.6", "wait 2");
+                Assert.Equal("BPM:60", Text(p, "TugHUD/OfflineHR/BPMValue"));
+                Assert.Equal("0", Text(p, "TugHUD/A0"));
+                p.Do("wait 2");
+                float x = X(p, "Rope");
+                int n = int.Parse(Text(p, "TugHUD/A0"));
+                p.Do("wait 2.5");
+                Assert.InRange(int.Parse(Text(p, "TugHUD/A0")) - n, 2, 3);
+                Assert.True(X(p, "Rope") <= x - 2);
             }
-            finally { System.Environment.SetEnvironmentVariable("HEARTRATE_SENSOR", null); }
+            using (var p = new Play("race", sensor: 60))
+            {
+                p.Do("click Yes", "wait 5");
+                Room7(p, "JoinButton");
+                p.Do("click BButton", "key Alpha0", "click OKButton", "wait 6");
+                string s = p.Show();
+                Assert.Contains("MyNameText(Clone): [text] \"You\"", s);
+                Assert.Contains("TugHUD/BPanels/HR0/BPMValue: [text] \"BPM:60\"", s);
+                Assert.NotEqual("0", Text(p, "TugHUD/B0"));
+                Assert.True(X(p, "Rope") >= 2);
+            }
         }
 
         [Fact]
