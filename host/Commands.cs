@@ -29,14 +29,18 @@ namespace Host
         public static void Peer(string[] w)
         {
             if (w.Length < 2) throw new HostError("peer join|set|room|leave ...");
-            switch (w[0])
+            try
             {
-                case "join": LocalServer.PeerJoin(w[1], w.Length > 2 ? w[2] : null); break;
-                case "set": LocalServer.PeerSet(w[1], w[2], Value(w[3])); break;
-                case "room": LocalServer.PeerRoom(w[1], w[2], Value(w[3])); break;
-                case "leave": LocalServer.PeerLeave(w[1]); break;
-                default: throw new HostError("peer join|set|room|leave ...");
+                switch (w[0])
+                {
+                    case "join": LocalServer.PeerJoin(w[1], w.Length > 2 ? w[2] : null); break;
+                    case "set": LocalServer.PeerSet(w[1], w[2], Value(w[3])); break;
+                    case "room": LocalServer.PeerRoom(w[1], w[2], Value(w[3])); break;
+                    case "leave": LocalServer.PeerLeave(w[1]); break;
+                    default: throw new HostError("peer join|set|room|leave ...");
+                }
             }
+            catch (System.InvalidOperationException e) { throw new HostError(e.Message); } // the server refuses: a mistaken command
         }
 
         /// <summary>A typed value: a whole number, a number, true/false, or text.</summary>

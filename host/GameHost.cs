@@ -66,10 +66,10 @@ namespace Host
                 switch (w[0])
                 {
                     case "show": return Output() + string.Join("\n", Screen()) + "\n";
-                    case "click": // the button goes down in one frame, the click comes as it goes up
+                    case "click": // the button goes down in one frame, the click comes as it goes up, within that frame's end
                         var target = Find(rest);
                         Input.Press(KeyCode.Mouse0); Frames(1);
-                        Commands.Click(target); Frames(2); break;
+                        Commands.Click(target); Engine.LoadPending(); Frames(2); break;
                     case "point": Commands.Point(Find(rest), true); Frames(1); break;
                     case "unpoint": Commands.Point(Find(rest), false); Frames(1); break;
                     case "key": Input.Press(Enum.Parse<KeyCode>(rest, true)); Frames(2); break;

@@ -74,7 +74,7 @@ public class KeyManager : MonoBehaviour
             //次のステージへ　Offline
             if(TitleUI.network == "Offline")
             {
-                if (Input.GetKeyDown(KeyCode.RightArrow)){ tugUI.Next(); }
+                if (Input.GetKeyDown(KeyCode.RightArrow) && GameManager.stage < 5){ tugUI.Next(); }
             }
         }
     }

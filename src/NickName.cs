@@ -8,7 +8,9 @@ public static class NickName
     public static string Get_Value()
     {
         string val = BayatGames.SaveGameFree.SaveGame.Load<string>(Key, "");
-        // The keyboard saves "" for an empty entry and shows this run's default name instead.
-        return val == "" ? PlayerNameManager.DefaultName : val;
+        // The keyboard saves "" for an empty entry and shows this run's default name instead;
+        // with no keyboard (no default name drawn) the name is "Player".
+        if (val != "") return val;
+        return PlayerNameManager.DefaultName != "" ? PlayerNameManager.DefaultName : "Player";
     }
 }

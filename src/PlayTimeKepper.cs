@@ -81,6 +81,7 @@ public class PlayTimeKepper : MonoBehaviourPunCallbacks {
                             break;
                     }
                     raceGameEnd.GameEnd();
+                    break;
                 }
                 // With a 180 second limit, the music speeds up once elapsed time passes 170
                 // seconds.

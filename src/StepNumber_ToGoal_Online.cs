@@ -9,6 +9,10 @@ public class StepNumber_ToGoal_Online : BaseStepNumber_ToGoal
 {
     protected override void Setup_StepNumber()
     {
+        if (TitleUI.network != "Online")
+        {
+            return;
+        }
         this.StepNumber = new StepNumber(RoomPropaty_StepsToGoal.Value);
         stepDisplay.DisplayUpdate(stepNumber.Value.ToString());
     }

@@ -39,7 +39,7 @@ public class SystemManager_GameScene : MonoBehaviourPunCallbacks
         {
             StartCoroutine(Async_GameExit());
         }
-        if (Input.GetKeyDown(KeyCode.RightArrow))
+        if (Input.GetKeyDown(KeyCode.RightArrow) && CPUCon.Strength < 4)
         {
             NextStage();
         }

@@ -133,11 +133,11 @@ namespace Host.Scenes
                 ("Heartrate_SE", B.Clip("beat", 0.2f)), ("heartrate_Audio", se), ("SE", se));
             startUI.click = click;
 
-            // CountdownCanvas: 3, 2, 1, Start
+            // CountdownCanvas: 3, 2, 1, Start (the count sound lasts past "Start")
             var countdown = B.Go("CountdownCanvas", ui: true);
             var countdownCanvas = countdown.AddComponent<Canvas>();
             var countSE = countdown.AddComponent<AudioSource>();
-            var countDown = B.Add<CountDown_TugOfWar>(countdown, ("pushButton", pushButton), ("SE_Count_Light", B.Clip("count", 3f)),
+            var countDown = B.Add<CountDown_TugOfWar>(countdown, ("pushButton", pushButton), ("SE_Count_Light", B.Clip("count", 4f)),
                 ("SE_Audiosouce", countSE), ("time_Text", Text("Count", countdown)));
 
             // BackWarningCanvas: back to the title?

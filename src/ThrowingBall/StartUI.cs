@@ -59,6 +59,7 @@ namespace ThrowingBall
                 return;
             }
             button_OK.interactable = false;
+            text_State.text = "";
             PhotonNetwork.LocalPlayer.Set_IsOK(true);
         }
     }

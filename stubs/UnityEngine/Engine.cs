@@ -333,13 +333,16 @@ namespace UnityEngine
         {
             foreach (var d in toDestroy.ToArray())
                 if (Time.time >= d.at) { toDestroy.Remove(d); DestroyNow(d.obj); }
-            if (SceneManager.TakePending(out int index)) LoadNow(index);
+            LoadPending();
             if (QuitRequested && !HasQuit)
             {
                 Broadcast("OnApplicationQuit");
                 HasQuit = true;
             }
         }
+
+        /// <summary>Loads the scene asked for since the last frame, as the end of a frame does.</summary>
+        public static void LoadPending() { if (SceneManager.TakePending(out int index)) LoadNow(index); }
 
         /// <summary>Loads a scene now: the old one's objects are destroyed, the new one is built, woken and started.</summary>
         public static void LoadNow(int buildIndex)

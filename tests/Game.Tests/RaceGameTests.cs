@@ -20,7 +20,7 @@ namespace Game.Tests
         static Play Offline()
         {
             var p = new Play("race");
-            p.Do("click Yes", "click FootRaceOfflineButton", "click VsCPUButton", "wait 1");
+            Assert.DoesNotContain("Exception", p.Do("click Yes", "click FootRaceOfflineButton", "click VsCPUButton", "wait 1"));
             return p;
         }
 
@@ -163,7 +163,7 @@ namespace Game.Tests
             Assert.Contains("+ BGM: playing race at pitch 1.5", p.Do("wait 0.1"));
             Thread.Sleep(10000);
             string o = p.Do("wait 0.1");
-            Assert.Contains("+ BGM: playing result", o);
+            Assert.Contains("+ BGM: playing result\n", o);   // at pitch 1
             Assert.Contains("+ HUD/TitleButton", o);
             Assert.Contains("- HUD/PushButton", o);
             Assert.DoesNotContain("GoalText", p.Show());
@@ -217,6 +217,8 @@ namespace Game.Tests
             Assert.Contains("+ HUD/TitleButton", o);
             Assert.DoesNotContain("NextButton", o);
             Assert.DoesNotContain("NextStageCount", o);
+            Assert.DoesNotContain("StageText", p.Do("key RightArrow", "wait 0.5"));   // → stops at stage 5 too
+            Assert.Contains("HUD/StageText: [text] \"Stage: 5/5\"", p.Show());
         }
 
         [Fact] // G5: the next stage 20 s after the end (wall clock)
@@ -303,6 +305,7 @@ namespace Game.Tests
             p.Do("wait 0.2", "click OKButton", "wait 0.2", Count);
             Assert.Contains("+ " + Runner + "-41.7", Push(p));
             string o = p.Do("wait 10");
+            Assert.Contains("+ BGM: playing result\n", o);
             Assert.Contains("+ HUD/TitleButton", o);
             Assert.Contains("- HUD/PushButton", o);
             Assert.DoesNotContain("NextButton", p.Show());

@@ -279,6 +279,7 @@ namespace Game.Tests
         public void Lobby_ShowsEachOccupiedRoomsCountAndColour()
         {
             using var p = Title();
+            Assert.Contains("the local player is in no room", p.Do("peer join Bob"));   // a command error; the session goes on
             p.Do("peer join Bob Room8", "peer room Room8 JoinPlayerCount 3");
             string lobby = p.Do("click TugOfWarMultiButton");
             Assert.Contains("TugRooms/Room8_Button: [image] #00FF00", lobby);

@@ -71,7 +71,9 @@ namespace Game.Tests
             p.Do("peer join A", "peer join B", "peer join C", "peer set A Team 0", "peer set B Team 0", "peer set C Team 0");
             Assert.Contains("+ StartCanvas/State: [text] \"チームを選んでください\"", p.Do("click RedButton", "click OKButton"));
             Assert.Contains("StartCanvas/OKButton: [image] #FFFFFF | [button] interactable", p.Show());
-            Assert.Contains("+ StartCanvas/OKButton: [image] #FFFFFF | [button] locked", p.Do("click WhiteButton", "click OKButton"));
+            string ok = p.Do("click WhiteButton", "click OKButton");
+            Assert.Contains("+ StartCanvas/OKButton: [image] #FFFFFF | [button] locked", ok);
+            Assert.Contains("+ StartCanvas/State: [text] \"\"", ok);
             p.Do("peer set A OKPropaty true", "peer set B OKPropaty true", "peer set C OKPropaty true", "wait 4.5");
             // the player's balls are white, and the red slots are the members' (no red NPC)
             Assert.Contains("+ ThrowingBall_White(Clone): playing throw", p.Do("key Space"));
@@ -124,7 +126,7 @@ namespace Game.Tests
         {
             using var p = Enter();
             string start = Start(p);
-            Assert.Contains("+ " + Name + ": [text] \"\" #FFEB04", start);
+            Assert.Contains("+ " + Name + ": [text] \"Player\" #FFEB04", start);
             Assert.Contains("+ HUDCanvas/Time: [text] \"30\"", start);
             Assert.Contains("+ BGM: playing battle", start);
             string show = p.Show();
@@ -211,6 +213,7 @@ namespace Game.Tests
             // the totals count up: more than one value shows before the last
             Assert.True(Regex.Matches(end, @"\+ HUDCanvas/RedResult: ").Count > 1);
             string show = p.Show();
+            Assert.Equal("Player", Row(show, "RedTable", 1, "Name"));
             Assert.Equal("NPC", Row(show, "RedTable", 2, "Name"));
             Assert.Equal("NPC", Row(show, "WhiteTable", 3, "Name"));
             Assert.Contains("ResultCanvas/RedTable/Row1/Points: [text] \"0 / 0\" #FFEB04", show);

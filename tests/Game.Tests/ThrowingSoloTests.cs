@@ -71,7 +71,7 @@ namespace Game.Tests
             Assert.Contains("- StartCanvas: [canvas]", start);
             Assert.Contains("+ BGM: playing battle", start);
             Assert.Contains("+ HUDCanvas/Time: [text] \"60\"", start);
-            Assert.Matches(Regex.Escape("+ " + Name) + @"\[text\] "".*"" #FFEB04", start);
+            Assert.Contains("+ " + Name + "[text] \"Player\" #FFEB04", start);
             Assert.Equal(5, Regex.Matches(p.Show(), @"black_knight\(Clone\)/Label/Name: .*\[text\] ""CPU""").Count);
             Assert.Contains("+ HUDCanvas/Time: [text] \"59\"", p.Do("wait 1"));
             Assert.DoesNotContain("StartCanvas", p.Show());
@@ -256,7 +256,7 @@ namespace Game.Tests
             var names = new[] { ("RedTable", 2, "NPC1"), ("RedTable", 3, "NPC2"), ("WhiteTable", 1, "NPC1"), ("WhiteTable", 2, "NPC2"), ("WhiteTable", 3, "NPC3") };
             foreach (var (table, row, name) in names)
                 Assert.Equal($"ResultCanvas/{table}/Row{row}/Name: [text] \"{name}\"", Line(screen, $"ResultCanvas/{table}/Row{row}/Name"));
-            Assert.EndsWith("#FFEB04", Line(screen, "ResultCanvas/RedTable/Row1/Name"));
+            Assert.Equal("ResultCanvas/RedTable/Row1/Name: [text] \"Player\" #FFEB04", Line(screen, "ResultCanvas/RedTable/Row1/Name"));
             var player = Regex.Match(Line(screen, "ResultCanvas/RedTable/Row1/Points"), @"""(\d+) / (\d+)"" #FFEB04");
             Assert.Equal(thrown, int.Parse(player.Groups[2].Value));
             foreach (var table in new[] { "RedTable", "WhiteTable" })

@@ -280,7 +280,7 @@ namespace Game.Tests
             Assert.Contains("+ HeartrateViewerCanvas/TestPanel/EndTestButton", test);
             p.Do("wait 2");
             string csv = Directory.GetFiles(p.DataFile("YOUR_RECORD/BPM_FOLDER"), "*.csv").Single();
-            Assert.Matches(@"^\d{14}_.*\.csv$", Path.GetFileName(csv));
+            Assert.Matches(@"^\d{14}_Player\.csv$", Path.GetFileName(csv));
             var rows = File.ReadAllLines(csv);
             Assert.Equal("Time,BPM,RRI", rows[0]);
             Assert.InRange(rows.Length, 2, 4);

@@ -7,10 +7,11 @@ namespace Game.Tests
 {
     public class TugOfWarTests
     {
-        // The count shows "3" at the load; "Start" 3.5 s later opens the pull; the CPUs pull at once, then
-        // every 4 to 5 s. So 4 s after the load, the first CPU pulls have ended and the next are 3 s away.
+        // The count shows "3" at the load and "Start" 3.5 s later; the pull opens as the 4 s count sound ends;
+        // the CPUs pull at once, then every 4 to 5 s. So 5 s after the load, the first CPU pulls have ended
+        // and the next are 3 s away.
         static string Offline(Play p) => p.Do("click Yes", "click TugOfWarOfflineButton", "wait 0.6");
-        static string Started(Play p) { Offline(p); return p.Do("wait 4"); }
+        static string Started(Play p) { Offline(p); return p.Do("wait 4.5"); }
 
         static string Online(Play p, string button = "JoinButton") => p.Do("click Yes") + Room7(p, button);
         static string Room7(Play p, string button) =>
@@ -43,7 +44,8 @@ namespace Game.Tests
                 Assert.Contains(x, s);
             Assert.Contains("Count: [text] \"2\"", p.Do("wait 1.4"));
             Assert.Contains("Count: [text] \"1\"", p.Do("wait 1"));
-            string go = p.Do("wait 1.1");
+            Assert.Contains("Count: [text] \"Start\"", p.Do("wait 1.1"));
+            string go = p.Do("wait 0.5");
             Assert.Contains("- CountdownCanvas: [canvas]", go);
             Assert.Contains("+ TugHUD/PushButton: [image] #FFFFFF | [button] interactable", go);
             Assert.Contains("+ BGM: playing tug", go);
@@ -116,6 +118,8 @@ namespace Game.Tests
             Assert.Contains("+ TugHUD/RestartButton", end);
             Assert.DoesNotContain("NextButton", end);
             Assert.DoesNotContain("NextStageCount", end);
+            Assert.DoesNotContain("StageText", p.Do("key RightArrow", "wait 0.5"));   // → stops at stage 5 too
+            Assert.Contains("TugHUD/StageText: [text] \"Stage: 5/5\"", p.Show());
         }
 
         [Fact]
@@ -221,8 +225,10 @@ namespace Game.Tests
             string retry = p.Do("key R");
             Assert.Contains("+ StartCanvas/BButton", retry);
             Assert.Contains("- TugHUD/GoalPanel/GoalText", retry);
-            Assert.Contains("You Lose...", p.Do("click AButton", "key Alpha0", "click OKButton", "wait 34"));
-            Assert.Contains("+ scene: Title", p.Do("click ReturnButton", "wait 0.1"));
+            Assert.Contains("You Lose...", p.Do("click AButton", "key Alpha0", "click OKButton", "wait 34.5"));
+            string title = p.Do("click ReturnButton", "wait 0.1");
+            Assert.Contains("+ scene: Title", title);
+            Assert.DoesNotContain("Exception", title);
         }
 
         [Fact]
