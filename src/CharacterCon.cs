@@ -389,9 +389,7 @@ public class CharacterCon : MonoBehaviourPunCallbacks
         animator.SetInteger("Animate", 2);
 
         Vector3 startPos = transform.position;
-        // Integer division: with 10 steps each push moves 87/10 = 8 units, not 8.7; a step count
-        // of 0 throws.
-        float PosX = transform.position.x + (87 / stepPropaty.Get_StepCount());
+        float PosX = transform.position.x + (87f / stepPropaty.Get_StepCount());
 
         AnimationCurve anim = new AnimationCurve();
         float moveTime = 0.2f;    // 移動にかかる時間
@@ -431,7 +429,6 @@ public class CharacterCon : MonoBehaviourPunCallbacks
         {
             Instantiate(paper_clacker, new Vector3(-80.3f, 47.4f, -74.6f), Quaternion.Euler(0, -268, -20));
             Instantiate(paper_clacker, new Vector3(50.8f, 47.4f, -74.6f), Quaternion.Euler(0, -480, -37));
-            return;
         }
 
         //ゴールした数がプレイヤー数と同じならゲーム終わり

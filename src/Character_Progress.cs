@@ -10,6 +10,7 @@ public class Character_Progress : MonoBehaviourPunCallbacks
     private BaseStepNumber_ToGoal stepNumber_ToGoal;
     private GoalCheck goalCheck;
     private Vector3 startPoint;
+    private Vector3 moved_Position;
 
     void Start()
     {
@@ -37,6 +38,8 @@ public class Character_Progress : MonoBehaviourPunCallbacks
         if (coroutine != null)
         {
             StopCoroutine(coroutine);
+            // 途中で止めた一歩は移動先まで進める
+            this.transform.localPosition = moved_Position;
         }
 
         coroutine = StartCoroutine(Wark_Coroutine());
@@ -61,6 +64,7 @@ public class Character_Progress : MonoBehaviourPunCallbacks
         var localPosition = this.transform.localPosition;
 
         var moved_relativePosition = new Vector3(localPosition.x + stride, localPosition.y, localPosition.z);
+        moved_Position = moved_relativePosition;
 
         animation.AddKey(new Keyframe(start_move_time, localPosition.x));
         animation.AddKey(new Keyframe(move_time,  moved_relativePosition.x));
@@ -69,7 +73,7 @@ public class Character_Progress : MonoBehaviourPunCallbacks
         {
             delta_time += Time.deltaTime;
 
-            this.gameObject.transform.localPosition = new Vector3(animation.Evaluate(delta_time), this.gameObject.transform.position.y, this.gameObject.transform.position.z);
+            this.gameObject.transform.localPosition = new Vector3(animation.Evaluate(delta_time), localPosition.y, localPosition.z);
             yield return null;
         }
 

@@ -43,6 +43,10 @@ public class GameStartUI : MonoBehaviourPunCallbacks
     private TeamManager teamManager;
     public static List<Player> players_StartState = new List<Player>();
     /// <summary>
+    /// スタートカウントによる開始を済ませたか
+    /// </summary>
+    private bool isCountStarted;
+    /// <summary>
     /// プレイヤー数表示用
     /// </summary>
     [SerializeField] private TextMeshProUGUI roomNumText = default;
@@ -262,9 +266,10 @@ public class GameStartUI : MonoBehaviourPunCallbacks
             Debug.Log(stepPropaty.Get_StepCount());
         }
 
-        //スタートカウントが経過したらゲームスタート
-        if (photonMG.startCount < 0)
+        //スタートカウントが経過したらゲームスタート（一度だけ）
+        if (photonMG.startCount < 0 && isCountStarted == false)
         {
+            isCountStarted = true;
             StartButton();
         }
 
@@ -647,7 +652,7 @@ public class GameStartUI : MonoBehaviourPunCallbacks
         foreach (var key in propertiesThatChanged.Keys)
         {
             // Only changes to the join count matter here; other room properties are ignored.
-            if ((string)key != "JoinPlayerCount") continue;
+            if (key as string != "JoinPlayerCount") continue;
 
             //Masterじゃなくても実行
             if (FindObjectOfType<InGamePropatySetter>().Get_IsSetupOK(PhotonNetwork.LocalPlayer) == false &&
@@ -681,10 +686,7 @@ public class GameStartUI : MonoBehaviourPunCallbacks
     /// <param name="otherPlayer"></param>
     public override void OnPlayerLeftRoom(Player otherPlayer)
     {
-        // Only the master decides the start, so a departure does not trigger starts on several
-        // clients.
-        if (PhotonNetwork.IsMasterClient == false) return;
-
+        // Every client spawns its own runner here; StartButton lets only the master send StartGame.
         int roomPlayerCount = joinPlayerDate.Get_JoinPlayerCount();
         SetupPlayer setupPlayer = new SetupPlayer();
 

@@ -137,8 +137,7 @@ public class GameUI : MonoBehaviourPunCallbacks
         _voice.RecorderInUse = _recorder;
         _voice.RecorderInUse.TransmitEnabled = false;
 
-        // The handler is added on every Start and never removed here, so each reloaded scene adds
-        // one more subscription that resets IsSetupOK.
+        // The handler resets IsSetupOK once, on the next scene load, and then removes itself.
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += SceneLoaded;
 
     }
@@ -399,6 +398,7 @@ public class GameUI : MonoBehaviourPunCallbacks
     private void SceneLoaded(Scene next_scene, LoadSceneMode mode)
     {
         Set_NotSetUp();
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded -= SceneLoaded;
     }
 
 

@@ -134,6 +134,12 @@ public class HeartrateApplicationService : MonoBehaviourPunCallbacks
 
     private void Heartrate_Action(string bpm)
     {
+        // Setupの前（カウントダウン前など）に届いた心拍は使わない
+        if (this.characterController == null)
+        {
+            return;
+        }
+
         this.characterController.HeartrateAction();
 
         switch (SceneManager.GetActiveScene().name)

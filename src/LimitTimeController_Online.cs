@@ -28,8 +28,8 @@ public class LimitTimeController_Online : BaseLimitTimeController {
     /// changes.
     /// </summary>
     public override void OnRoomPropertiesUpdate(Hashtable propertiesThatChanged) {
-        foreach (string key in propertiesThatChanged.Keys) {
-            if (key == RoomPropaty_LimitTime.PropatyKey) {
+        foreach (object key in propertiesThatChanged.Keys) {
+            if (key as string == RoomPropaty_LimitTime.PropatyKey) {
                 this.limitTime = new LimitTime(RoomPropaty_LimitTime.Value);
                 limittimeDisplay.DisplayUpdate(this.limitTime.Value.ToString());
             }

@@ -56,7 +56,7 @@ public class RaceGameUISetup : MonoBehaviour, GameUISetUp
             myLaneFloorObject6P.SetActive(false);
 
             // Offline always uses the first 2-player lane.
-            myLaneFloorObject2P.GetComponent<RectTransform>().anchoredPosition3D
+            myLaneTextObject2P.GetComponent<RectTransform>().anchoredPosition3D
                 = new Vector3(-2.6f, 0.4f, myLane_z_Coordinate2P[0]);
             myLaneFloorObject2P.transform.localPosition
                 = new Vector3(-0.08f, 0.3f, myLane_z_Coordinate2P[0]);

@@ -65,7 +65,7 @@ public class Room_Entering_And_Leaving : MonoBehaviourPunCallbacks
     {
         foreach (var key in propertiesThatChanged.Keys)
         {
-            if ((string)key == JoinPlayerCount_Key)
+            if (key as string == JoinPlayerCount_Key)
             {
                 Debug.Log("joinの数" + propertiesThatChanged[key]);
             }

@@ -8,8 +8,8 @@ using UnityEngine;
 /// uses.
 /// </summary>
 public class StartTime_Online {
-    float starttime_Value;
-    public float StartTime { get { return starttime_Value; } }
+    int starttime_Value;
+    public int StartTime { get { return starttime_Value; } }
     const string KEY_StartTime = "StartTime";
 
     public StartTime_Online() {
@@ -23,7 +23,7 @@ public class StartTime_Online {
         PhotonNetwork.CurrentRoom.SetCustomProperties(setValue);
     }
 
-    float Get_StartTimeStamp() {
+    int Get_StartTimeStamp() {
         // Returns 0 when the stamp is missing, after logging an error.
         if (PhotonNetwork.CurrentRoom.CustomProperties[KEY_StartTime] is int startTime) {
             return startTime;

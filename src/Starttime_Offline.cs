@@ -11,9 +11,8 @@ public class Starttime_Offline {
     }
 
     public static bool Get_IsSetStarttime() {
-        // DateTime is a value type, so this comparison is always true, even before
-        // SetStartTimeStamp is called.
-        return startTime != null;
+        // False until SetStartTimeStamp is called.
+        return startTime != default(DateTime);
     }
 
     public static DateTime Get_StartTimeStamp() {

@@ -4,7 +4,7 @@ using UnityEngine;
 /// An immutable count within 10–50 in steps of 10. TryUp and TryDown return the same value at the
 /// limits.
 /// </summary>
-public class StepNumber : MonoBehaviour
+public class StepNumber
 {
     private readonly int value;
     private readonly int MAX = 50;

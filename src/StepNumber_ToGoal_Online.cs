@@ -31,7 +31,7 @@ public class StepNumber_ToGoal_Online : BaseStepNumber_ToGoal
     {
         foreach (var key in propertiesThatChanged.Keys)
         {
-            if ((string)key != RoomPropaty_StepsToGoal.PropatyKey)
+            if (key as string != RoomPropaty_StepsToGoal.PropatyKey)
             {
                 continue;
             }

@@ -342,7 +342,9 @@ namespace Game.Tests
             {
                 p.Do("wait 3", "sensor off", "click Yes");
                 string name = Regex.Match(p.Show(), @"Canvas/PlayerNameText: \[text\] ""(\w+)""").Groups[1].Value;
-                p.Do("click FootRaceOfflineButton", "click VsCPUButton", "wait 1", "click OKButton", Count);
+                p.Do("click FootRaceOfflineButton", "click VsCPUButton", "wait 1");
+                Assert.DoesNotContain("Exception", p.Do("sensor 60", "wait 1.3", "sensor off", "wait 0.5"));   // beats before the start are not used
+                p.Do("click OKButton", Count);
                 Assert.Contains("HUD/HR2P_0/PlayerName: [text] \"" + name + "\"", p.Show());
                 string o = p.Do("sensor 60", "wait 1.3");
                 Assert.Contains("+ " + Runner + "-41.7", o);

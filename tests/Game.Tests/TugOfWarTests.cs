@@ -190,6 +190,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void W7_APlayerLeavingWhenAllOthersAreReady_StartsTheMatchOnAClientThatIsNotTheMaster()
+        {
+            using var p = new Play("race");
+            p.Do("peer join bob Room7", "peer set bob Player_Propaty Player", "peer join carol Room7", "peer set carol Player_Propaty Player", "peer room Room7 JoinPlayerCount 2");
+            Online(p);   // bob made the room: he is its master
+            Assert.DoesNotContain("Ordinary(Clone)", p.Do("click AButton", "click OKButton", "peer set bob IsSetupOK true", "wait 0.2"));
+            string start = p.Do("peer leave carol", "wait 0.2");
+            Assert.Contains("+ Ordinary(Clone): [model] x -15.0", start);
+            Assert.Contains("+ CountdownCanvas/Count: [text] \"3\"", start);
+        }
+
+        [Fact]
         public void W8_OnlinePullsMoveTheRopeThroughTheMasterAndCountPerSlot()
         {
             using var p = new Play("race");
