@@ -58,7 +58,7 @@ namespace Countdown {
             {
                 FindObjectOfType<GameUI>().CountStart();
                 GetComponent<Canvas>().enabled = false;
-                Push_Button.enabled = false;
+                Push_Button.interactable = true;
                 var managaer = FindObjectOfType<TugOfWarManager>();
                 // With any other network value SetInGame is not called, but the music still
                 // changes.
