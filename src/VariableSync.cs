@@ -52,8 +52,9 @@ public class VariableSync : MonoBehaviourPunCallbacks
                     }
                     else
                     {
-                        // Offline, Space animates A through Move but, unlike PushButton, leaves
-                        // btmNumA unchanged.
+                        // Offline, Space counts for A as PushButton does, and slides A there through
+                        // Move.
+                        btmNumA++;
                         StartCoroutine(Move());
                     }
                 }
