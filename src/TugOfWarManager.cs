@@ -137,9 +137,9 @@ public class TugOfWarManager : MonoBehaviourPunCallbacks
                 limitTime = 0;
                 GameEnd();
             }
-            // The rope reaching ±85 ends the game early. Both this check and the time-up check can
-            // fire in the same frame.
-            if (rope.transform.position.x <= -85 || rope.transform.position.x >= 85) {
+            // The rope reaching ±85 ends the game early, unless the time-up check above has just
+            // ended it in this frame.
+            if (isPlaying == "InGame" && (rope.transform.position.x <= -85 || rope.transform.position.x >= 85)) {
                 if (rope.transform.position.x <= -85) {
                     whichTeamWin = "A";
                 }
