@@ -194,7 +194,7 @@ public class TeamManager : MonoBehaviourPunCallbacks
     this.ATeam = new Team(Team.Type.A, ATeam.ToArray());
     this.BTeam = new Team(Team.Type.B, BTeam.ToArray());
 
-    // Runs on every scene unload, whichever scene it is, and resets My_Team to A.
+    // SceneUnload runs on every scene unload while this manager lives, and resets My_Team to A.
     startUI.TeamListText(ATeam.ToArray(), BTeam.ToArray());
   }
 
@@ -204,5 +204,11 @@ public class TeamManager : MonoBehaviourPunCallbacks
   {
     //自分のチーム情報を独立に戻す
     Set_Independent();
+  }
+
+  //破棄時に予約を解除
+  private void OnDestroy()
+  {
+    SceneManager.sceneUnloaded -= SceneUnload;
   }
 }
