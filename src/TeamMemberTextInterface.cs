@@ -17,7 +17,7 @@ public class TeamMemberTextInterface : MonoBehaviour
     if(teamtype==Team.Type.A)
     {
       // Member i goes into text slot i. More members than slots throws; slots past the member
-      // count keep their old text.
+      // count are cleared.
       for(int i=0;i<teammembers.Length;i++)
       {
         if(teammembers[i]==PhotonNetwork.LocalPlayer)
@@ -28,6 +28,10 @@ public class TeamMemberTextInterface : MonoBehaviour
         {
           ATeamMemberText[i].text = teammembers[i].NickName;
         }
+      }
+      for(int i=teammembers.Length;i<ATeamMemberText.Length;i++)
+      {
+        ATeamMemberText[i].text="";
       }
     }
     else if(teamtype == Team.Type.B)
@@ -42,6 +46,10 @@ public class TeamMemberTextInterface : MonoBehaviour
         {
           BTeamMemberText[i].text = teammembers[i].NickName;
         }
+      }
+      for (int i = teammembers.Length; i < BTeamMemberText.Length; i++)
+      {
+        BTeamMemberText[i].text = "";
       }
     }
   }
