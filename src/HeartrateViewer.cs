@@ -25,14 +25,19 @@ public class HeartrateViewer : MonoBehaviour
 
     private void Start()
     {
-        // SerialHandler survives scene loads, so this subscription lives as long as that handler
-        // does, not as long as this viewer.
+        // SerialHandler survives scene loads, so this subscription is removed in OnDestroy, when
+        // this viewer goes.
         serialHandler = FindObjectOfType<SerialHandler>();
         bpm_Transition = FindObjectOfType<Chart_BPM_Transition>();
         viewerUI = FindObjectOfType<HeartrateViewerUI>();
         serialHandler.OnDataReceived += OndataRecived;
 
 
+    }
+
+    private void OnDestroy()
+    {
+        serialHandler.OnDataReceived -= OndataRecived;
     }
 
 

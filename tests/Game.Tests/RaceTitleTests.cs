@@ -382,6 +382,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TestMode_LeavingTheTitle_StopsTheRecord()
+        {
+            using var p = Title(sensor: 70);
+            Until(p, "COM : COM3");
+            p.Do("click ViewerButton", "click TestModeButton", "wait 1");
+            Assert.Contains("+ scene: Game", p.Do("click FootRaceOfflineButton", "click TwoPlayerButton", "wait 0.5"));
+            var csv = Directory.GetFiles(p.DataFile("YOUR_RECORD/BPM_FOLDER"), "*.csv").Single();
+            int rows = File.ReadAllLines(csv).Length;
+            p.Do("wait 2");
+            Assert.Equal(rows, File.ReadAllLines(csv).Length);   // the viewer went with the Title
+        }
+
+        [Fact]
         public void SensorLines_PulseTheHeartWithItsSound_OnlineAlsoShowTheBpm()
         {
             using var p = Title(sensor: 70);
