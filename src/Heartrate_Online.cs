@@ -24,11 +24,16 @@ public class Heartrate_Online : MonoBehaviour
     void Start()
     {
         serialHandler = FindObjectOfType<SerialHandler>();
-        // The handler is never removed, so the SerialHandler keeps a reference to this object.
+        // The handler is removed in OnDestroy, so the SerialHandler keeps no reference to this object.
         serialHandler.OnDataReceived += OndatadRecived;
         audioSource = GetComponent<AudioSource>();
         soundPlayer = new SoundPlayer(audioClip, audioSource);
         
+    }
+
+    private void OnDestroy()
+    {
+        serialHandler.OnDataReceived -= OndatadRecived;
     }
 
     void Update()

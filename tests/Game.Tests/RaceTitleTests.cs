@@ -410,6 +410,16 @@ namespace Game.Tests
             Assert.Contains("Canvas/OnlineHeart: [image] #804080 heart", beats);
         }
 
+        [Fact]
+        public void SensorLines_AfterJoining_ReachNoTitleHeart()
+        {
+            using var p = Title(sensor: 70);
+            Until(p, "COM : COM3");
+            p.Do("click FootRaceMultiButton", "click Room1_Button");
+            Assert.Contains("+ scene: Game", p.Do("click JoinButton", "wait 0.2"));
+            Assert.DoesNotContain("Heartrate_Online", p.Do("wait 2"));
+        }
+
         // ---- exit ----
 
         [Fact]
