@@ -21,6 +21,8 @@ public class Heartrate_Online : MonoBehaviour
     [SerializeField]
     private AudioClip audioClip;
 
+    private float default_size;
+
     void Start()
     {
         serialHandler = FindObjectOfType<SerialHandler>();
@@ -28,6 +30,7 @@ public class Heartrate_Online : MonoBehaviour
         serialHandler.OnDataReceived += OndatadRecived;
         audioSource = GetComponent<AudioSource>();
         soundPlayer = new SoundPlayer(audioClip, audioSource);
+        default_size = heartrate_Image.GetComponent<RectTransform>().sizeDelta.x;
         
     }
 
@@ -71,14 +74,14 @@ public class Heartrate_Online : MonoBehaviour
     }
 
     /// <summary>
-    /// Each message starts a new coroutine without stopping the previous one. Overlapping pulses
-    /// may read an already enlarged size as their minimum.
+    /// Each message starts a new coroutine without stopping the previous one. Every pulse starts
+    /// from the size the heart had at Start, so overlapping pulses still end at that size.
     /// </summary>
     public IEnumerator HeatMove()
     {
         RectTransform heatimage_rect = heartrate_Image.GetComponent<RectTransform>();
 
-        float min_size = heatimage_rect.sizeDelta.x;
+        float min_size = default_size;
         float max_size = 70f;
 
         Color on_color = new Color(1f, 0.5f, 1f);
