@@ -40,9 +40,12 @@ public class SliderButton : MonoBehaviour , IRaycastDwellUI
         dwell_Slider.value += Time.deltaTime;
 
         // Slider clamps value to maxValue, so the sum lands exactly on 1.5 and the equality check
-        // is met.
+        // is met; it is reset before the click so one full dwell clicks once.
         if (dwell_Slider.value == dwell_Slider.maxValue)
+        {
+            dwell_Slider.value = 0f;
             this_Button.onClick.Invoke();
+        }
     }
 
     public void OutMouce()
