@@ -296,6 +296,8 @@ public class TitleUI : MonoBehaviourPunCallbacks {
     //指定した綱引きの部屋名を設定する
     PhotonManager.roomName = roomNum;
 
+    RoomManager.Set_RoomName(roomNum);
+
     for (int i = 0; i < tugOfWarRoomOffButton.Length; i++)
     {
       tugOfWarRoomOffButton[i].SetActive(false);
