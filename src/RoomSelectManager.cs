@@ -34,8 +34,8 @@ public class RoomSelectManager : MonoBehaviourPunCallbacks
 
     private void Start()
     {
-        // Subscribed once and never removed; the handler resumes Photon messages after any scene
-        // load.
+        // Subscribed once; the handler resumes Photon messages after the next scene load, the one
+        // that leaves this scene, and removes itself there.
         SceneManager.sceneLoaded += OnLoadedScene;
         joinRoomManager=FindObjectOfType<JoinRoomManager>();
         watchRoom=FindObjectOfType<WatchRoom>();
@@ -128,6 +128,7 @@ public class RoomSelectManager : MonoBehaviourPunCallbacks
     private void OnLoadedScene(Scene i_scene, LoadSceneMode i_mode)
     {
         PhotonNetwork.IsMessageQueueRunning = true;
+        SceneManager.sceneLoaded -= OnLoadedScene;
     }
     //---------------------------------
 
