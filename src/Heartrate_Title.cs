@@ -88,8 +88,10 @@ public class Heartrate_Title : MonoBehaviour
     {
         //シーンから移動する際にシーンから移動するインスタンスと結びついたイベントを解除する
         serialHandler = FindObjectOfType<SerialHandler>();
-        // Unsubscribes on every scene load so the handler does not fire on a destroyed object.
+        // Unsubscribes both handlers at the scene load that leaves this scene, so neither fires on
+        // a destroyed object.
         serialHandler.OnDataReceived -= OndatadRecived;
+        SceneManager.sceneLoaded -= SceneLoaded;
     }
 
 
