@@ -382,6 +382,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TestMode_LeavingTheTitle_StopsTheRecord()
+        {
+            using var p = Title(sensor: 70);
+            Until(p, "COM : COM3");
+            p.Do("click ViewerButton", "click TestModeButton", "wait 1");
+            Assert.Contains("+ scene: Game", p.Do("click FootRaceOfflineButton", "click TwoPlayerButton", "wait 0.5"));
+            var csv = Directory.GetFiles(p.DataFile("YOUR_RECORD/BPM_FOLDER"), "*.csv").Single();
+            int rows = File.ReadAllLines(csv).Length;
+            p.Do("wait 2");
+            Assert.Equal(rows, File.ReadAllLines(csv).Length);   // the viewer went with the Title
+        }
+
+        [Fact]
         public void SensorLines_PulseTheHeartWithItsSound_OnlineAlsoShowTheBpm()
         {
             using var p = Title(sensor: 70);
@@ -395,6 +408,16 @@ namespace Game.Tests
             Assert.Contains("Canvas/OnlineHeart/BPMText: [text] \"BPM70\"", beats);
             Assert.Matches("Canvas/OnlineHeart: \\[image\\] #[0-9A-F]+ heart \\| playing heartbeat", beats);   // its pulse is 8 frames
             Assert.Contains("Canvas/OnlineHeart: [image] #804080 heart", beats);
+        }
+
+        [Fact]
+        public void SensorLines_AfterJoining_ReachNoTitleHeart()
+        {
+            using var p = Title(sensor: 70);
+            Until(p, "COM : COM3");
+            p.Do("click FootRaceMultiButton", "click Room1_Button");
+            Assert.Contains("+ scene: Game", p.Do("click JoinButton", "wait 0.2"));
+            Assert.DoesNotContain("Heartrate_Online", p.Do("wait 2"));
         }
 
         // ---- exit ----
