@@ -32,7 +32,7 @@ namespace ThrowingBall
         public static void Set_JoinPropaty(this Player player,JoinType joinType)
         {
             PhotonHashTable table = new PhotonHashTable();
-            table[JoinPropaty_Key] = joinType;
+            table[JoinPropaty_Key] = (int)joinType;
             // Passing null for the expected properties means no compare-and-set: the new value
             // simply overwrites the old one.
             player.SetCustomProperties(table, null, null);

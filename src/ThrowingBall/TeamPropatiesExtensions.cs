@@ -41,8 +41,8 @@ namespace ThrowingBall
 
         public static void Set_Team(this Player player,TeamType teamType)
         {
-            // Written as the enum; Get_Team reads it back only if it arrives as an int.
-            Hashtable customs = new Hashtable() { { TeamKey, teamType} };
+            // Written as an int, the form Get_Team reads back.
+            Hashtable customs = new Hashtable() { { TeamKey, (int)teamType} };
             player.SetCustomProperties(customs);
         }
 
