@@ -64,22 +64,29 @@ namespace ThrowingBall
             x_MinValue = x_minforce;
 
             //ボールの生成を行う場合にはプレハブのパスを指定する必要がある
-            switch (team) {
-                case TeamType.Red:
-                    // Both branches send the same RPC; the Independent team sends none.
-                    photonView.RPC("SetUp", RpcTarget.AllBuffered, team);
-                    break;
-                case TeamType.White:
-                    photonView.RPC("SetUp", RpcTarget.AllBuffered, team);
-                    break;
+            // Setup runs on every client, so only the owner sends the setup RPCs: once, for every copy.
+            if (photonView.IsMine)
+            {
+                switch (team) {
+                    case TeamType.Red:
+                        // Both branches send the same RPC; the Independent team sends none.
+                        photonView.RPC("SetUp", RpcTarget.AllBuffered, team);
+                        break;
+                    case TeamType.White:
+                        photonView.RPC("SetUp", RpcTarget.AllBuffered, team);
+                        break;
+                }
             }
 
             // The first throw comes after a random 3 to 5 seconds.
             this_Span = Random.Range(minSpan, maxSpan);
 
             //ScoreManagerにNPCの追加を知らせる
-            photonView.RPC(nameof(propatyClass.Setup), RpcTarget.AllBuffered, team, team_id, "NPC",
-                ThisCharacterPropaty.PlayerType.NPC); ;
+            if (photonView.IsMine)
+            {
+                photonView.RPC(nameof(propatyClass.Setup), RpcTarget.AllBuffered, team, team_id, "NPC",
+                    ThisCharacterPropaty.PlayerType.NPC); ;
+            }
             // Setup arrives as an AllBuffered RPC, so every client runs this and registers the NPC
             // with its own ScoreManager.
             var scoreManager = FindObjectOfType<ScoreManager>();
