@@ -12,8 +12,8 @@ public class GazeView : MonoBehaviour
     [SerializeField]private GameObject line_canvas;
     private const string app_path = ".\\YOUR_RECORD";
     // グローバル変数
-    static List<float> Eyepos_x;
-    static List<float> Eyepos_y;
+    static List<float> Eyepos_x = new List<float>();
+    static List<float> Eyepos_y = new List<float>();
     /// <summary>
     /// Static lists keep the recording across instances and scene loads until StartMethod clears
     /// them.
@@ -100,6 +100,11 @@ public class GazeView : MonoBehaviour
             Eyepos_y.Add(Input.mousePosition.y);
             count++;
         }
+    }
+
+    // キーは毎フレーム見る（FixedUpdateのないフレームの入力も取りこぼさない）
+    void Update()
+    {
         // キー入力でｶｳﾝﾄ開始
         if (Input.GetKeyDown(KeyCode.Space))//Spaceキー
         {
