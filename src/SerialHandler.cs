@@ -257,8 +257,10 @@ public class SerialHandler : MonoBehaviour
             }
         });
 
-        // Back on the Unity thread after the await, so scene objects can be touched again.
-        heartrate_Title.Stop_SearchingPort();
+        // Back on the Unity thread after the await, so scene objects can be touched again; the
+        // Title's icon only while the Title is still there.
+        if (heartrate_Title != null)
+            heartrate_Title.Stop_SearchingPort();
         COM_Text_Display();
 
         //シリアルが見つからなかった時は始めない

@@ -26,6 +26,11 @@ namespace ThrowingBall
         {
             var characterFactry = FindObjectOfType<InternetObjectManager>();
             this_Controller = characterFactry.Get_Character(Photon.Pun.PhotonNetwork.LocalPlayer);
+            // キャラクターの生成前（試合前）に届いた心拍は使わない
+            if (this_Controller == null)
+            {
+                return;
+            }
             this_Controller.Run();
         }
     }

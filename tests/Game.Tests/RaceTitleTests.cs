@@ -46,6 +46,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SensorSearch_LeavingTheTitleBeforeItEnds_StillOpensThePort()
+        {
+            using var p = Title(sensor: 70, yes: false);
+            p.Do("click Yes", "click FootRaceOfflineButton", "click VsCPUButton", "wait 1");
+            System.Threading.Thread.Sleep(3000);   // the probe waits 2 s on the wall clock
+            string game = p.Do("wait 2");
+            Assert.DoesNotContain("Exception", game);
+            Assert.Contains("Beat", game);
+        }
+
+        [Fact]
         public void SensorSearch_WithoutSensor_ShowsNotFound()
         {
             using var p = Title();

@@ -245,7 +245,7 @@ namespace Game.Tests
             {
                 p.Do("click Yes", "wait 3");
                 Assert.Contains("COM : COM3", p.Show());
-                p.Do("click OnlineButton", "wait 1", "click RoomButton1", "click JoinButton", "wait 1");
+                Assert.DoesNotContain("Exception", p.Do("click OnlineButton", "wait 1", "click RoomButton1", "click JoinButton", "wait 1"));   // beats before the match are not used
                 Start(p);
                 int.TryParse(Regex.Match(p.Show(), Regex.Escape(Counter) + "\"\\((\\d+)\\)\"").Groups[1].Value, out int before);
                 p.Do("wait 3.5");
