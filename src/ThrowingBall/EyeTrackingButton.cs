@@ -18,10 +18,10 @@ namespace ThrowingBall
 
         public void Setup()
         {
-            var characterFactry = FindObjectOfType<InternetObjectManager>();
+            var internetObjectManager = FindObjectOfType<InternetObjectManager>();
             // Looks up the character owned by this client, so gaze only ever throws for the local
             // player.
-            this_PlayerController = characterFactry.Get_Character(PhotonNetwork.LocalPlayer);
+            this_PlayerController = internetObjectManager.Get_Character(PhotonNetwork.LocalPlayer);
         }
 
         public void OnPointerEnter(PointerEventData eventData)

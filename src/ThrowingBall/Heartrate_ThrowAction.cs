@@ -14,8 +14,8 @@ namespace ThrowingBall
         protected override void Start()
         {
             base.Start();
-            var characterFactry = FindObjectOfType<InternetObjectManager>();
-            this_Controller = characterFactry.Get_Character(Photon.Pun.PhotonNetwork.LocalPlayer);
+            var internetObjectManager = FindObjectOfType<InternetObjectManager>();
+            this_Controller = internetObjectManager.Get_Character(Photon.Pun.PhotonNetwork.LocalPlayer);
         }
 
         /// <summary>
@@ -24,8 +24,8 @@ namespace ThrowingBall
         /// </summary>
         protected override void OndatadRecived(string message)
         {
-            var characterFactry = FindObjectOfType<InternetObjectManager>();
-            this_Controller = characterFactry.Get_Character(Photon.Pun.PhotonNetwork.LocalPlayer);
+            var internetObjectManager = FindObjectOfType<InternetObjectManager>();
+            this_Controller = internetObjectManager.Get_Character(Photon.Pun.PhotonNetwork.LocalPlayer);
             // キャラクターの生成前（試合前）に届いた心拍は使わない
             if (this_Controller == null)
             {

@@ -121,15 +121,15 @@ namespace ThrowingBall
         /// </summary>
         void Donot_Throw()
         {
-            var characterFactry = FindObjectOfType<InternetObjectManager>();
+            var internetObjectManager = FindObjectOfType<InternetObjectManager>();
 
             if (JoinTypePropatiesExtensions.Get_JoinPropaty(PhotonNetwork.LocalPlayer) == JoinType.Player)
             {
-                characterFactry.Get_Character(PhotonNetwork.LocalPlayer).IsThrowing = false;
+                internetObjectManager.Get_Character(PhotonNetwork.LocalPlayer).IsThrowing = false;
             }
 
             //NPC不能処理(Ownerのみ)
-            foreach (var npc in characterFactry.Get_NPCCharacters(PhotonNetwork.LocalPlayer))
+            foreach (var npc in internetObjectManager.Get_NPCCharacters(PhotonNetwork.LocalPlayer))
             {
                 npc.IsThrowing = false;
             }
