@@ -94,11 +94,11 @@ namespace ThrowingBall
             List<ThisCharacterPropaty> result = new List<ThisCharacterPropaty>();
             for (int i = 0; i < children.Length; i++)
             {
-                var this_container = children[i].GetComponent<ThisCharacterPropaty>();
-                Debug.Log($"{i}. {this_container.This_Team} : {this_container.MemberID} : {this_container.photonView.Owner.NickName}");
-                if (this_container.This_Team == team)
+                var characterPropaty = children[i].GetComponent<ThisCharacterPropaty>();
+                Debug.Log($"{i}. {characterPropaty.This_Team} : {characterPropaty.MemberID} : {characterPropaty.photonView.Owner.NickName}");
+                if (characterPropaty.This_Team == team)
                 {
-                    result.Add(this_container);
+                    result.Add(characterPropaty);
                 }
             }
             return result.ToArray();
