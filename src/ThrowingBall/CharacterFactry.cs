@@ -109,8 +109,8 @@ namespace ThrowingBall
             {
                 // NPCs fill the slots after the existing members. With 1 Red member, NPCs take ids
                 // 1 and 2; with 3 or more members, none are made.
-                int l = tm.Get_TeamMembers(team).Length;
-                for (int member_id = l; member_id < MaxMemberCount; member_id++)
+                int member_count = tm.Get_TeamMembers(team).Length;
+                for (int member_id = member_count; member_id < MaxMemberCount; member_id++)
                 {
                     Generation(NPCCharacterName, team, member_id);
                 }
