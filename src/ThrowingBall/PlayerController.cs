@@ -28,7 +28,7 @@ namespace ThrowingBall
         private const string str_RedBallName = "Prefab/ThrowingBall_Red";
         private const string str_WhiteBallName = "Prefab/ThrowingBall_White";
 
-        private const string int_name = "Throw";
+        private const string throwTriggerName = "Throw";
 
         /// <summary>
         /// Range for the random throw force picked in Run.
@@ -215,7 +215,7 @@ namespace ThrowingBall
         [PunRPC]
         public void AnimationStart()
         {
-            animator.SetTrigger(int_name);
+            animator.SetTrigger(throwTriggerName);
         }
 
 
