@@ -90,11 +90,11 @@ namespace ThrowingBall
 
                 if (red_display_point < red_point) 
                 {
-                    int ap = red_display_point++;
+                    red_display_point++;
                 }
                 if (white_display_point < white_point)
                 {
-                    int ap = white_display_point++;
+                    white_display_point++;
                 }
 
 

@@ -87,11 +87,11 @@ namespace ThrowingBall
 
             if (display_redpoint < red_point)
             {
-                int ap = display_redpoint++;
+                display_redpoint++;
             }
             if (display_whitepoint < white_point)
             {
-                int ap = display_whitepoint++;
+                display_whitepoint++;
             }
 
 
