@@ -24,9 +24,8 @@ public class MyCharacterModel : MonoBehaviour
 
     public static string Get_Value()
     {
-        string val = value;
         // Before anything has set it, this falls back to the saved value, or "police" if nothing
         // was saved.
-        return val ?? BayatGames.SaveGameFree.SaveGame.Load<string>(Key, Init_ModelName);
+        return value ?? BayatGames.SaveGameFree.SaveGame.Load<string>(Key, Init_ModelName);
     }
 }

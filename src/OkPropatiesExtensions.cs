@@ -13,8 +13,7 @@ public static class OkPropatiesExtensions
         {
             return false;
         }
-        bool is_ok = (bool)value;
-        return is_ok;
+        return (bool)value;
     }
 
     public static void Set_IsOK(this Player player, bool is_ok)

@@ -18,8 +18,7 @@ namespace ThrowingBall
         {
             // Convert.ToInt32 rounds a float to the nearest even on ties and turns null into 0, so
             // a missing key reads as 0.
-            int value = System.Convert.ToInt32(room.CustomProperties[key]);
-            return value;
+            return System.Convert.ToInt32(room.CustomProperties[key]);
         }
 
         public static void Set_StartTime(Room room, float value)

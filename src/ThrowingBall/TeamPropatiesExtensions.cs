@@ -31,8 +31,7 @@ namespace ThrowingBall
 
             if(System.Enum.ToObject(typeof(TeamType), value) is TeamType)
             {
-                TeamType teamtype = (TeamType)System.Enum.ToObject(typeof(TeamType), value);
-                return teamtype;
+                return (TeamType)System.Enum.ToObject(typeof(TeamType), value);
             }
 
             return TeamType.Independent;
