@@ -27,7 +27,7 @@ public class CharacterContainer : MonoBehaviour, IEnumerable<CharacterContainerC
 
     public IEnumerator<CharacterContainerChild> GetEnumerator()
     {
-        return (IEnumerator<CharacterContainerChild>)character_List.GetEnumerator();
+        return character_List.GetEnumerator();
     }
 
     IEnumerator IEnumerable.GetEnumerator()

@@ -176,7 +176,7 @@ namespace ThrowingBall
             }
             photonView.RPC("AnimationStart", RpcTarget.AllViaServer);
             // One random force is picked here and sent, so every client throws the same ball.
-            photonView.RPC("Action", RpcTarget.AllViaServer, (float)Random.Range(x_MinValue,x_MaxValue));
+            photonView.RPC("Action", RpcTarget.AllViaServer, Random.Range(x_MinValue,x_MaxValue));
             // AddCounter raises pushCounter on every client, but only the owner checks it in
             // Update.
             photonView.RPC("AddCounter", RpcTarget.All, 1);
