@@ -18,13 +18,13 @@ namespace ThrowingBall
             uiController = FindObjectOfType<UIController>();
 
             int index  = 0;
-            for (int teamPoint = 0; teamPoint < 2; teamPoint++)
+            for (int team_value = 0; team_value < 2; team_value++)
             {
                 for (int member_id = 0; member_id < 3; member_id++)
                 {
                     // Team values 0 and 1 are cast straight to TeamType; this depends on the
                     // enum's numbering.
-                    var get_team = (TeamType)System.Enum.ToObject(typeof(TeamType),teamPoint);
+                    var get_team = (TeamType)System.Enum.ToObject(typeof(TeamType),team_value);
                    
                     scores[index] = new Score(0, get_team, member_id);
                     index++;
