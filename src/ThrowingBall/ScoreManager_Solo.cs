@@ -20,7 +20,7 @@ namespace ThrowingBall
             int index  = 0;
             for (int team_value = 0; team_value < 2; team_value++)
             {
-                for (int member_id = 0; member_id < 3; member_id++)
+                for (int member_id = 0; member_id < TeamManager.MaxPlayerCount; member_id++)
                 {
                     // Team values 0 and 1 are cast straight to TeamType; this depends on the
                     // enum's numbering.
