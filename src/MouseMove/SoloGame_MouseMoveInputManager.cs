@@ -2,7 +2,7 @@ namespace MouseMove
 {
     public class SoloGame_MouseMoveInputManager : BaseMouseMoveInputManager
     {
-        private Character_Solo this_PlayerController;
+        private Character_Solo this_Character;
 
         private bool is_SystemON = false;
 
@@ -11,7 +11,7 @@ namespace MouseMove
         /// </summary>
         public void Setup()
         {
-            this_PlayerController = FindObjectOfType<Character_Solo>();
+            this_Character = FindObjectOfType<Character_Solo>();
 
             is_SystemON = true;
 
@@ -22,7 +22,7 @@ namespace MouseMove
             // Movement is ignored until Setup runs.
             if (!is_SystemON) return;
 
-            this_PlayerController.ThrowingMethod();
+            this_Character.ThrowingMethod();
         }
     }
 }

@@ -11,19 +11,19 @@ namespace ThrowingBall
         [SerializeField]
         private ParticleSystem effect_Prefab;
 
-        private Character_Solo this_PlayerController;
+        private Character_Solo this_Character;
 
         public void Setup()
         {
             // Takes whichever Character_Solo is found first; the scene is assumed to hold one.
-            this_PlayerController =FindObjectOfType<Character_Solo>();
+            this_Character =FindObjectOfType<Character_Solo>();
         }
 
         public void OnPointerEnter(PointerEventData eventData)
         {
             PlayEffect();
 
-           this_PlayerController.ThrowingMethod();
+           this_Character.ThrowingMethod();
         }
 
 
