@@ -23,13 +23,13 @@ public class DeltaTime
 
     public float Get_Remaining()
     {
-        TimeSpan t1 = DateTime.Now - startTime;
-        TimeSpan t2 = timeLimit - t1;
+        TimeSpan elapsed = DateTime.Now - startTime;
+        TimeSpan remaining = timeLimit - elapsed;
 
         // Clamped at zero so the remainder never goes negative. IsTimeLimit depends on this exact
         // zero.
-        if (t2.TotalSeconds < 0) t2 = new TimeSpan(0, 0, 0);
-        return (float)t2.TotalSeconds;
+        if (remaining.TotalSeconds < 0) remaining = new TimeSpan(0, 0, 0);
+        return (float)remaining.TotalSeconds;
     }
 
     public bool IsTimeLimit()
