@@ -244,10 +244,10 @@ public class AudioSetting_Canvas : MonoBehaviour
         {
             // Maps slider 0 to 100 onto a mixer value of -80 to 0 along a square root: 100 gives
             // 0, 25 gives -40, 0 gives -80.
-            var converted_ap = (float)(slider.value / 100);
-            var min = Mathf.Sqrt(converted_ap) * 80f - 80;
+            var converted_ap = slider.value / 100;
+            var mixer_value = Mathf.Sqrt(converted_ap) * 80f - 80;
             Debug.Log("set_value" + converted_ap);
-            var val = audiomixer.SetFloat(audioProfile.mixer_name, min);
+            var val = audiomixer.SetFloat(audioProfile.mixer_name, mixer_value);
             if (val == true)
             {
                 Debug.Log("set_Float:" + val);
@@ -257,7 +257,7 @@ public class AudioSetting_Canvas : MonoBehaviour
                 Debug.Log("set_Float:" + val);
                 // SetFloat returns false when the mixer has no exposed parameter of that name; one
                 // retry with the same value follows.
-                val = audiomixer.SetFloat(audioProfile.mixer_name, min);
+                val = audiomixer.SetFloat(audioProfile.mixer_name, mixer_value);
                 Debug.Log("re_set_Float:" + val);
             }
         }
