@@ -136,8 +136,7 @@ public class RoomManager : MonoBehaviourPunCallbacks
         // carry over.
         myPropaty["Team"] = "";
         TitleUI.team = "";
-        string key = "IsSetupOK";
-        myPropaty[key] = false;
+        myPropaty["IsSetupOK"] = false;
         // LocalPlayerにCustomPropertyとしてハッシュをセットする
         PhotonNetwork.LocalPlayer.SetCustomProperties(myPropaty);
 
