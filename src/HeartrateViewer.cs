@@ -133,11 +133,10 @@ public class HeartrateViewer : MonoBehaviour
         if(writePath == string.Empty)
             return;
 
-        var filePath = this.writePath;
-        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(filePath));
+        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(writePath));
 
         // ファイルを新規作成し、データを書き込む
-        using (StreamWriter writer = new StreamWriter(filePath, true))
+        using (StreamWriter writer = new StreamWriter(writePath, true))
         {
             writer.WriteLine(dates[0] + "," + dates[1] + "," + dates[2]);
         }
