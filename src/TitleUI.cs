@@ -343,10 +343,10 @@ public class TitleUI : MonoBehaviourPunCallbacks {
     {
       bool is_Contain = false;
 
-      foreach(RoomInfo room_Name in PlayerInRoom_List)
+      foreach(RoomInfo roomInfo in PlayerInRoom_List)
       {
         // A button matches when its GameObject name contains the room name.
-        if(room.name.Contains(room_Name.Name))
+        if(room.name.Contains(roomInfo.Name))
         {
           is_Contain = true;
           break;
