@@ -68,7 +68,7 @@ public class OfflineRaceGameApplicationService : MonoBehaviour
     {
         StartCanvas.enabled = false;
         CountdownStart();
-        ((ICharacterFactory)FindObjectOfType<RunnerFactry_Offline>()).GenerationCharacter(RaceType.Lane_2P);
+        FindObjectOfType<RunnerFactry_Offline>().GenerationCharacter(RaceType.Lane_2P);
         FindObjectOfType<HeartrateApplicationService>().Setup();
     }
 

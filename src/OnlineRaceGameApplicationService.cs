@@ -87,7 +87,7 @@ public class OnlineRaceGameApplicationService : MonoBehaviourPunCallbacks
     {
         StartCanvas.enabled = false;
         CountDownStart();
-        ((ICharacterFactory)FindObjectOfType<RunnerFactry_Online>()).GenerationCharacter(Get_ThisRaceType());
+        FindObjectOfType<RunnerFactry_Online>().GenerationCharacter(Get_ThisRaceType());
         FindObjectOfType<RaceGameUISetup>().LaneSetup();
         FindObjectOfType<HeartrateApplicationService>().Setup();
     }

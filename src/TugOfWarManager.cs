@@ -253,8 +253,8 @@ public class TugOfWarManager : MonoBehaviourPunCallbacks
     }
 
     public void CrackerGen() {
-        GameObject cracker1 = Instantiate(paper_Cracker, new Vector3(-100, 50, 0), Quaternion.Euler(0, 90, 0)) as GameObject;
-        GameObject cracker2 = Instantiate(paper_Cracker, new Vector3(100, 50, 0), Quaternion.Euler(0, -90, 0)) as GameObject;
+        GameObject cracker1 = Instantiate(paper_Cracker, new Vector3(-100, 50, 0), Quaternion.Euler(0, 90, 0));
+        GameObject cracker2 = Instantiate(paper_Cracker, new Vector3(100, 50, 0), Quaternion.Euler(0, -90, 0));
     }
 
     public void MusicChange() {
