@@ -35,7 +35,7 @@ public class TugOfWarManager : MonoBehaviourPunCallbacks
     public float defaultWidth = 16;
     public float defaultHeight = 9;
     private const float max_LimitTime = 30;
-    private float limitTime = 30;
+    private float limitTime = max_LimitTime;
 
     public float Get_Count { get { return limitTime; } }
     public string isPlaying;
