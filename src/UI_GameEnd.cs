@@ -63,9 +63,9 @@ public class UI_GameEnd : MonoBehaviourPunCallbacks
         {
             float remaining_time = time - (float)deltatime.Value;       // 残り時間を計算する。
 
-            float remaining_time_str = Mathf.Clamp(remaining_time, 0, time); // Mathf.Clampメソッドを使用して、00：00～20：00までの数値に変換
+            float remaining_timeClamp = Mathf.Clamp(remaining_time, 0, time); // Mathf.Clampメソッドを使用して、00：00～20：00までの数値に変換
 
-            text_Countdown_Nextstage.text = remaining_time_str.ToString("f0");
+            text_Countdown_Nextstage.text = remaining_timeClamp.ToString("f0");
 
             yield return null;
 
