@@ -116,7 +116,7 @@ public class Character_Progress : MonoBehaviourPunCallbacks
     }
 
     private float Steps = 20;
-    public float Stride {
+    public float StepCount {
         set
         {
             this.Steps = value;
