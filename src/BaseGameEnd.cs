@@ -34,7 +34,7 @@ public abstract class BaseGameEndDomainService : MonoBehaviourPunCallbacks
 
     private readonly Vector3[] Clacker_Point = new Vector3[] { new Vector3(-80.3f, 47.4f, -74.6f), new Vector3(50.8f, 47.4f, -74.6f) };
 
-    private readonly Vector3[] ClackerQuaternion = new Vector3[] { new Vector3(0, -268f, -20f), new Vector3(0, -480f, -37f) };
+    private readonly Vector3[] ClackerEulerAngles = new Vector3[] { new Vector3(0, -268f, -20f), new Vector3(0, -480f, -37f) };
     
     /// <summary>
     /// ゲーム終了
@@ -84,12 +84,12 @@ public abstract class BaseGameEndDomainService : MonoBehaviourPunCallbacks
     {
         for (int i = 0; i < this.paper_Clacker.Length; i++)
         {
-            this.paper_Clacker[i] = new Paper_Clacker(Clacker_Prefab, Clacker_Point[i], ClackerQuaternion[i]);
+            this.paper_Clacker[i] = new Paper_Clacker(Clacker_Prefab, Clacker_Point[i], ClackerEulerAngles[i]);
         }
 
         foreach (var Clacker in this.paper_Clacker)
         {
-            Instantiate(Clacker.Clacker_Object, Clacker.GenerationPoint, Quaternion.Euler(Clacker.Quaternion));
+            Instantiate(Clacker.Clacker_Object, Clacker.GenerationPoint, Quaternion.Euler(Clacker.EulerAngles));
         }
     }
     
@@ -116,16 +116,16 @@ public abstract class BaseGameEndDomainService : MonoBehaviourPunCallbacks
 /// </summary>
 public class Paper_Clacker
 {
-    public Paper_Clacker(GameObject clacker, Vector3 generation_pos, Vector3 quatenion)
+    public Paper_Clacker(GameObject clacker, Vector3 generation_pos, Vector3 euler_angles)
     {
         this.Clacker_Object = clacker;
         this.GenerationPoint = generation_pos;
-        this.Quaternion = quatenion;
+        this.EulerAngles = euler_angles;
     }
 
     public GameObject Clacker_Object { get; }
 
     public Vector3 GenerationPoint { get; }
 
-    public Vector3 Quaternion { get; }
+    public Vector3 EulerAngles { get; }
 }
