@@ -159,7 +159,6 @@ public class TugOfWarUI : MonoBehaviourPunCallbacks
             // no result text.
             if (player_propaty == "Player")
             {
-                var team_manager = FindObjectOfType<TeamManager>();
                 var my_team = Get_MyTeam();
                 // Any value other than the local team, including an empty team name, counts as a
                 // loss.
@@ -237,9 +236,7 @@ public class TugOfWarUI : MonoBehaviourPunCallbacks
         }
 
         var team_manager = FindObjectOfType<TeamManager>();
-        string team_name = team_manager.Get_JoinTeam(PhotonNetwork.LocalPlayer);
-
-        return team_name;
+        return team_manager.Get_JoinTeam(PhotonNetwork.LocalPlayer);
     }
     public void ResultButton()
     {
