@@ -41,8 +41,8 @@ public class CharacterSelectController : MonoBehaviour
     /// <summary>
     /// Only the Canvas component is toggled; its child objects stay active.
     /// </summary>
-    public void Canvas_SetActive(bool is_self) {
-        characterSelectCanvas.enabled = is_self;
+    public void Canvas_SetActive(bool is_active) {
+        characterSelectCanvas.enabled = is_active;
     }
 
     /// <summary>

@@ -117,12 +117,12 @@ public class GazeView : MonoBehaviour
     }    /// <summary>
     /// ヒートマップ生成
     /// </summary>
-    private async void CreateHeatMap_Async(bool which)
+    private async void CreateHeatMap_Async(bool is_counting)
     {
         //ｶｳﾝﾄ中
-        if (which)
+        if (is_counting)
         {
-            // With which true, the last 50 samples are dropped; a run shorter than 50 samples
+            // With is_counting true, the last 50 samples are dropped; a run shorter than 50 samples
             // would make countend negative.
             countend = count - 50;
         }

@@ -125,8 +125,6 @@ namespace ThrowingBall
         /// <param name="team_number"></param>
         public void Generation(string npcname, TeamType team, int team_number)
         {
-            var tm = FindObjectOfType<TeamManager>();
-
             //プレイヤーのスポナー取得
             Vector3 genpoint = Vector3.zero;
 

@@ -230,9 +230,9 @@ namespace ThrowingBall
         }
 
         [PunRPC]
-        public void SetFaceToFace(Vector3 target_object)
+        public void SetFaceToFace(Vector3 target_point)
         {
-            gameObject.transform.LookAt(target_object);
+            gameObject.transform.LookAt(target_point);
         }
 
         /// <summary>

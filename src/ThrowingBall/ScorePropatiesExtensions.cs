@@ -33,8 +33,8 @@ namespace ThrowingBall
 
         public static void Set_Score(int score_id, TeamType team,int score)
         {
-            Hashtable Score = new Hashtable() { { team.ToString() + ScoreKey + score_id.ToString(), score } };
-            PhotonNetwork.CurrentRoom.SetCustomProperties(Score);
+            Hashtable customs = new Hashtable() { { team.ToString() + ScoreKey + score_id.ToString(), score } };
+            PhotonNetwork.CurrentRoom.SetCustomProperties(customs);
         }
 
         public static string Get_Key => ScoreKey;
