@@ -56,7 +56,7 @@ public class HeartrateViewerUI : MonoBehaviour
     /// <summary>
     /// The value is DeltaTime's rate, so the slider's range must match that scale.
     /// </summary>
-    public void Display_TestTime(float value_bar_maxvalue) => Slider_TestTime.value = value_bar_maxvalue;
+    public void Display_TestTime(float rate) => Slider_TestTime.value = rate;
     //テストが終わったときの文言
     public IEnumerator DisplayText_FinishTest()
     {
