@@ -20,7 +20,7 @@ public class AudienceController : MonoBehaviour
     void Update()
     {
         // Runs only while the rope sits between x -8 and 8; num stops a second start.
-        if (tugOfWarManager.isPlaying == "EndGame" &&
+        if (tugOfWarManager.gameMode == "EndGame" &&
             rope.transform.position.x > -8.0f &&
             rope.transform.position.x < 8.0f &&
             num == 0)

@@ -99,7 +99,7 @@ public class CPUCon : MonoBehaviour
         }
         else if (SceneManager.GetActiveScene().name == "Tug_of_War")
         {
-            if (tugOfWarManager.isPlaying == "InGame")
+            if (tugOfWarManager.gameMode == "InGame")
             {
                 time += Time.deltaTime;
 

@@ -134,7 +134,7 @@ public class CharacterCon : MonoBehaviourPunCallbacks
         {
             if (Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Joystick") || Input.GetMouseButtonDown(0))
             {
-                if (TitleUI.network == "Online" && tugOfWarManager.isPlaying == "InGame")
+                if (TitleUI.network == "Online" && tugOfWarManager.gameMode == "InGame")
                 {
 
 
@@ -166,7 +166,7 @@ public class CharacterCon : MonoBehaviourPunCallbacks
 
                 }
 
-                else if (TitleUI.network == "Offline" && tugOfWarManager.isPlaying == "InGame")
+                else if (TitleUI.network == "Offline" && tugOfWarManager.gameMode == "InGame")
                 {
                     pushNum++;
                     tugOfWarUI.PushNumText(pushNum);
@@ -259,7 +259,7 @@ public class CharacterCon : MonoBehaviourPunCallbacks
     {
         if (SceneManager.GetActiveScene().name == "Tug_of_War")
         {
-            if (tugOfWarManager.isPlaying != "InGame")
+            if (tugOfWarManager.gameMode != "InGame")
             {
                 return;
             }

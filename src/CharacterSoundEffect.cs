@@ -4,7 +4,7 @@ using Photon.Pun;
 
 /// <summary>
 /// Plays the pull sound on each press of Space, the "Joystick" button or left click, but only while
-/// isPlaying is "InGame" and the back warning is hidden.
+/// gameMode is "InGame" and the back warning is hidden.
 /// </summary>
 public class CharacterSoundEffect : MonoBehaviour
 {
@@ -33,7 +33,7 @@ public class CharacterSoundEffect : MonoBehaviour
   void Update()
   {
     //キー入力処理
-    if (tugOfWarManager.isPlaying != "InGame")
+    if (tugOfWarManager.gameMode != "InGame")
     {
       return;
     }

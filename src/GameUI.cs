@@ -614,10 +614,8 @@ public class GameUI : MonoBehaviourPunCallbacks
     //セットアップ未完了に戻る
     private void Set_NotSetUp()
     {
-        string key_name = "IsSetupOK";
-
         Hashtable properties = new Hashtable();
-        properties[key_name] = false;
+        properties["IsSetupOK"] = false;
 
         PhotonNetwork.LocalPlayer.SetCustomProperties(properties);
     }

@@ -59,7 +59,7 @@ public class KeyManager : MonoBehaviour
         }
 
         // Tug-of-war shortcuts only work once the match has ended.
-        if(SceneManager.GetActiveScene().name == "Tug_of_War" && tugOfWarManager.isPlaying == "EndGame")
+        if(SceneManager.GetActiveScene().name == "Tug_of_War" && tugOfWarManager.gameMode == "EndGame")
         {
             //ホームへ
             if (Input.GetKeyDown(KeyCode.T)) { tugUI.Title(); }

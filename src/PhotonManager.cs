@@ -70,7 +70,7 @@ public class PhotonManager : MonoBehaviourPunCallbacks,IPunObservable
         {
             // A player joining starts the countdown only while the match is still in its
             // BeforeGame state.
-            if(gameManager.gameMode == "BeforeGame" || tugOfWarManager.isPlaying == "BeforeGame")
+            if(gameManager.gameMode == "BeforeGame" || tugOfWarManager.gameMode == "BeforeGame")
             {
                 //カウントダウンを始める
                 countFlag = true;

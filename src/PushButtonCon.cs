@@ -70,7 +70,7 @@ IPointerExitHandler
 
         if (SceneManager.GetActiveScene().name == "Tug_of_War")
         {
-            if (tugOfWarManager.isPlaying == "EndGame")
+            if (tugOfWarManager.gameMode == "EndGame")
             {
                 // The button hides itself once tug of war reaches "EndGame".
                 this.gameObject.SetActive(false);
@@ -96,7 +96,7 @@ IPointerExitHandler
         if (SceneManager.GetActiveScene().name == "Tug_of_War")
         {
 
-            if (tugOfWarManager.isPlaying == "InGame")
+            if (tugOfWarManager.gameMode == "InGame")
             {
                 btnImage.color = new Color(100f / 255f, 100f / 255f, 100f / 255f);
                 SE.PlayOneShot(run);

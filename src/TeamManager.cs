@@ -38,9 +38,9 @@ public class TeamManager : MonoBehaviourPunCallbacks
 
     startUI=FindObjectOfType<GameStartUI>();
 
-    JoinPlayerDate player = FindObjectOfType<JoinPlayerDate>();
+    JoinPlayerDate joinPlayerDate = FindObjectOfType<JoinPlayerDate>();
     // Teams are built once here, then rebuilt on every property change or when a player leaves.
-    TeamListUpdate(player.Get_JoinPlayerList());
+    TeamListUpdate(joinPlayerDate.Get_JoinPlayerList());
 
     //Endシーン遷移時に関数実行を予約
     SceneManager.sceneUnloaded += SceneUnload;
@@ -161,15 +161,15 @@ public class TeamManager : MonoBehaviourPunCallbacks
   //プレイヤーのプロパティが更新された時に呼ばれる
   public override void OnPlayerPropertiesUpdate(Player targetPlayer, Hashtable changedProps)
   {
-    JoinPlayerDate player = FindObjectOfType<JoinPlayerDate>();
-    TeamListUpdate(player.Get_JoinPlayerList());
+    JoinPlayerDate joinPlayerDate = FindObjectOfType<JoinPlayerDate>();
+    TeamListUpdate(joinPlayerDate.Get_JoinPlayerList());
   }
 
   //Playerが抜けた時に呼ばれるコールバック
   public override void OnPlayerLeftRoom(Player otherPlayer)
   {
-    JoinPlayerDate player = FindObjectOfType<JoinPlayerDate>();
-    TeamListUpdate(player.Get_JoinPlayerList());
+    JoinPlayerDate joinPlayerDate = FindObjectOfType<JoinPlayerDate>();
+    TeamListUpdate(joinPlayerDate.Get_JoinPlayerList());
   }
 
   //チーム情報変更時にリスト更新

@@ -38,7 +38,7 @@ public class TugOfWarManager : MonoBehaviourPunCallbacks
     private float limitTime = max_LimitTime;
 
     public float Get_Count { get { return limitTime; } }
-    public string isPlaying;
+    public string gameMode;
     /// <summary>
     /// Static, so the winner is still readable after this object is gone.
     /// </summary>
@@ -54,12 +54,12 @@ public class TugOfWarManager : MonoBehaviourPunCallbacks
         // Scales the orthographic size so a 16:9 view fits whatever window shape is in use.
         float targetAspect = defaultWidth / defaultHeight;
         // A 4:3 window gives 1.333 / 1.778 = 0.75, so the size grows by a third.
-        float windowAspect = ((float)Screen.width / (float)Screen.height) / targetAspect;
+        float scale_height = ((float)Screen.width / (float)Screen.height) / targetAspect;
 
-        MainCamera.orthographicSize = MainCamera.orthographicSize / windowAspect;
+        MainCamera.orthographicSize = MainCamera.orthographicSize / scale_height;
 
         if (TitleUI.playerFlag) {
-            isPlaying = "BeforeGame";
+            gameMode = "BeforeGame";
         }
 
         if(TitleUI.network == "Offline"){
@@ -114,7 +114,7 @@ public class TugOfWarManager : MonoBehaviourPunCallbacks
     }
 
     void Update(){
-        if(isPlaying == "InGame"){
+        if(gameMode == "InGame"){
             // The countdown uses local frame time, not the shared server clock.
             if(limitTime > 0){
                 Debug.Log(TitleUI.network);
@@ -139,7 +139,7 @@ public class TugOfWarManager : MonoBehaviourPunCallbacks
             }
             // The rope reaching ±85 ends the game early, unless the time-up check above has just
             // ended it in this frame.
-            if (isPlaying == "InGame" && (rope.transform.position.x <= -85 || rope.transform.position.x >= 85)) {
+            if (gameMode == "InGame" && (rope.transform.position.x <= -85 || rope.transform.position.x >= 85)) {
                 if (rope.transform.position.x <= -85) {
                     whichTeamWin = "A";
                 }
@@ -217,7 +217,7 @@ public class TugOfWarManager : MonoBehaviourPunCallbacks
     }
 
     private void HeartRateAction(string message) {
-        if (isPlaying != "InGame") {
+        if (gameMode != "InGame") {
             return;
         }
         if (TitleUI.network == "Online")//オンライン
@@ -245,7 +245,7 @@ public class TugOfWarManager : MonoBehaviourPunCallbacks
     public void GameEnd() {
         // Changing the state stops Update from running the game logic, so GameEnd runs only once
         // from there.
-        isPlaying = "EndGame";
+        gameMode = "EndGame";
         tugOfWarUI.Result();
         BGM.pitch = 1f;
         BGM.clip = AfterGame_BGM;
@@ -253,8 +253,8 @@ public class TugOfWarManager : MonoBehaviourPunCallbacks
     }
 
     public void CrackerGen() {
-        GameObject cracker1 = Instantiate(paper_Cracker, new Vector3(-100, 50, 0), Quaternion.Euler(0, 90, 0));
-        GameObject cracker2 = Instantiate(paper_Cracker, new Vector3(100, 50, 0), Quaternion.Euler(0, -90, 0));
+        Instantiate(paper_Cracker, new Vector3(-100, 50, 0), Quaternion.Euler(0, 90, 0));
+        Instantiate(paper_Cracker, new Vector3(100, 50, 0), Quaternion.Euler(0, -90, 0));
     }
 
     public void MusicChange() {
@@ -267,7 +267,7 @@ public class TugOfWarManager : MonoBehaviourPunCallbacks
     /// </summary>
     [PunRPC]
     public void SetInGame() {
-        isPlaying = "InGame";
+        gameMode = "InGame";
     }
 
 
